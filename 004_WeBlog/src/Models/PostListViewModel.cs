@@ -1,0 +1,22 @@
+using System.Linq;
+using WeBlog.Repositories;
+
+namespace WeBlog.Models
+{
+
+    public class PostListViewModel : GridModel<Post>
+    {
+        readonly IPostRepository _postRepository;
+        public PostListViewModel(GridSettings settings, IPostRepository postRepository)
+            : base(settings)
+        {
+            settings.DefaultSortColumn = "PublishDate";
+            _postRepository = postRepository;
+        }
+
+        public override IQueryable<Post> GetSuperSet()
+        {
+            return _postRepository.PublishedPosts();
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Dynamic;
+using System.Linq;
+using System.Collections.Generic;
+using Lucene.Net.Analysis;
+using Lucene.Net.Documents;
+using Lucene.Net.Index;
+using Lucene.Net.QueryParsers;
+using Lucene.Net.Search;
+using Lucene.Net.Store;
+using ZALTALOR.SitePointPrivateMessages.Core.Model.Messages;
+
+namespace ZALTALOR.SitePointPrivateMessages.Core.Service
+{
+    public class LuceneMessageSearcher : IMessageSearcher
+    {
+        private readonly Directory luceneStore;
+        private readonly Analyzer az;
+        private IList<PrivateMessage> messageStore;
+        private IndexSearcher searcher;
+
+        public LuceneMessageSearcher(Directory luceneStore, Analyzer az)
+        {
+            if (luceneStore == null) throw new ArgumentNullException("luceneStore");
+            if (az == null) throw new ArgumentNullException("az");
+            this.luceneStore = luceneStore;
+            this.az = az;
+        }
+
+        /// <summary>
+        /// The true flag creates a new index, discarding the previous one. messageStore is
+        /// replaced, so search results map only to this batch.
+        /// </summary>
+        public void IndexMessages(IEnumerable<PrivateMessage> messages)
+        {
+            var writer = new IndexWriter(luceneStore, az, true);
+            this.messageStore = new List<PrivateMessage>();
+            foreach (var message in messages)
+            {
+                var document = createDocumentFrom(message);
+                writer.AddDocument(document);
+                messageStore.Add(message);
+            }
+
+            writer.Close();
+
+        }
+
+        private Document createDocumentFrom(PrivateMessage pm)
+        {
+            var doc = new Document();
+            var fromUserName = pm.FromUser != null && pm.FromUser.Name != null ? pm.FromUser.Name : string.Empty;
+
+            // The fingerprint is the only stored field. It links a hit back to the in-memory
+            // message, so equal-content messages all resolve to the first one stored.
+            doc.Add(new Field("FingerPrint", pm.FingerPrint, Field.Store.YES, Field.Index.NO));
+            doc.Add(new Field("Title", pm.Title, Field.Store.NO, Field.Index.TOKENIZED));
+            doc.Add(new Field("Body", pm.Body, Field.Store.NO, Field.Index.TOKENIZED));
+            // Left untokenized, so this field only matches the exact full name.
+            doc.Add(new Field("FromUser", fromUserName, Field.Store.NO, Field.Index.UN_TOKENIZED));
+            doc.Add(new Field("ToUsers", pm.ToUserNames, Field.Store.NO, Field.Index.TOKENIZED));
+
+            return doc;
+        }
+
+        #region IMessageSearcher Members
+
+        public IEnumerable<PrivateMessage> SearchMessages(string searchFor)
+        {
+            return SearchMessages(searchFor, false);
+        }
+
+        public IEnumerable<PrivateMessage> SearchMessages(string searchFor, bool includeUsers)
+        {
+            // ONly search for messages here.
+            var fields = new List<string> { "Title", "Body" };
+
+            if (includeUsers)
+            {
+                fields.AddRange(new[] {"FromUser", "ToUsers"});
+            }
+
+
+            var parser = new MultiFieldQueryParser(fields.ToArray(), az);
+            
+            // The searcher is opened once and reused, so it keeps the index as it was at first
+            // search and does not see a later IndexMessages run.
+            if (searcher == null)
+            {
+                searcher = new IndexSearcher(luceneStore);
+            }
+            
+            var hits = searcher.Search(parser.Parse(searchFor));
+
+            return convertFromHits(hits);
+        }
+
+        private IEnumerable<PrivateMessage> convertFromHits(Hits hits)
+        {
+            var list = new List<PrivateMessage>();
+
+            // Each hit is a linear scan of messageStore, so cost is hits times messages. Results
+            // keep Lucene's relevance order.
+            for (int i = 0; i < hits.Length(); i++)
+            {
+                var result = messageStore.FirstOrDefault(x => x.FingerPrint == hits.Doc(i).GetField("FingerPrint").StringValue());
+                if (result != null)
+                {
+                    list.Add(result);
+                }
+            }
+
+            return list;
+        }
+
+        #endregion
+    }
+}
