@@ -15,7 +15,7 @@ namespace WeBlog.Core
                     privateKey, remoteip, challenge, response);
             var result = new JsonResult();
             var requestBytes = Encoding.ASCII.GetBytes(requestBody);
-            var verifyPath = new Uri("http://api-verify.recaptcha.net/verify");
+            var verifyPath = new Uri(System.Configuration.ConfigurationManager.AppSettings["RecaptchaVerifyUrl"] ?? "http://api-verify.recaptcha.net/verify");
 
             try
             {

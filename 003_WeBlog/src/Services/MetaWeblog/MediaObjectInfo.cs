@@ -1,0 +1,7 @@
+namespace WeBlog.Services.MetaWeblog
+{
+    public struct MediaObjectInfo
+    {
+        public string url;
+    }
+}
