@@ -4,7 +4,7 @@ namespace MvcContrib.UI.Html
 	using System.Linq.Expressions;
 	using System.Web.Mvc;
 	using System.Web.Routing;
-	using Microsoft.Web.Mvc.Internal;
+	using ExpressionHelper = Microsoft.Web.Mvc.Internal.ExpressionHelper;
 
 	public static class LinkExtentions
 	{
@@ -17,7 +17,7 @@ namespace MvcContrib.UI.Html
 		{
 			// Route values come from the controller method call in the expression.
 			RouteValueDictionary rvd = ExpressionHelper.GetRouteValuesFromExpression(action);
-			return helper.RouteLink(linkText, rvd, new RouteValueDictionary(htmlAttributes), options);
+			return helper.GenerateLink(linkText, null, null, null, rvd, new RouteValueDictionary(htmlAttributes), options);
 		}
 
 		public static string GenerateLink(
@@ -30,7 +30,7 @@ namespace MvcContrib.UI.Html
 			RouteValueDictionary htmlAttributes, 
 			LinkOptions options)
 		{
-			string linkUrl = URLHelper.GenerateUrl(routeName, actionName, controllerName, values, htmlHelper.RouteCollection, htmlHelper.ViewContext);
+			string linkUrl = UrlHelper.GenerateUrl(routeName, actionName, controllerName, values, htmlHelper.RouteCollection, htmlHelper.ViewContext.RequestContext, true);
 			// PlainContent is zero, so only the EncodeContent bit decides whether linkText is
 			// HTML-encoded; plain content goes in as raw markup.
 			var encodeContent = (options & LinkOptions.EncodeContent) != 0;
