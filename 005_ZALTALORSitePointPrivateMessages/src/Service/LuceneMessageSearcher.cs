@@ -5,9 +5,10 @@ using System.Collections.Generic;
 using Lucene.Net.Analysis;
 using Lucene.Net.Documents;
 using Lucene.Net.Index;
-using Lucene.Net.QueryParsers;
+using Lucene.Net.QueryParsers.Classic;
 using Lucene.Net.Search;
 using Lucene.Net.Store;
+using Lucene.Net.Util;
 using ZALTALOR.SitePointPrivateMessages.Core.Model.Messages;
 
 namespace ZALTALOR.SitePointPrivateMessages.Core.Service
@@ -33,7 +34,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
         /// </summary>
         public void IndexMessages(IEnumerable<PrivateMessage> messages)
         {
-            var writer = new IndexWriter(luceneStore, az, true);
+            var writer = new IndexWriter(luceneStore, new IndexWriterConfig(LuceneVersion.LUCENE_48, az) { OpenMode = OpenMode.CREATE });
             this.messageStore = new List<PrivateMessage>();
             foreach (var message in messages)
             {
@@ -42,7 +43,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
                 messageStore.Add(message);
             }
 
-            writer.Close();
+            writer.Dispose();
 
         }
 
@@ -54,11 +55,11 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
             // The fingerprint is the only stored field. It links a hit back to the in-memory
             // message, so equal-content messages all resolve to the first one stored.
             doc.Add(new Field("FingerPrint", pm.FingerPrint, Field.Store.YES, Field.Index.NO));
-            doc.Add(new Field("Title", pm.Title, Field.Store.NO, Field.Index.TOKENIZED));
-            doc.Add(new Field("Body", pm.Body, Field.Store.NO, Field.Index.TOKENIZED));
+            doc.Add(new Field("Title", pm.Title, Field.Store.NO, Field.Index.ANALYZED));
+            doc.Add(new Field("Body", pm.Body, Field.Store.NO, Field.Index.ANALYZED));
             // Left untokenized, so this field only matches the exact full name.
-            doc.Add(new Field("FromUser", fromUserName, Field.Store.NO, Field.Index.UN_TOKENIZED));
-            doc.Add(new Field("ToUsers", pm.ToUserNames, Field.Store.NO, Field.Index.TOKENIZED));
+            doc.Add(new Field("FromUser", fromUserName, Field.Store.NO, Field.Index.NOT_ANALYZED));
+            doc.Add(new Field("ToUsers", pm.ToUserNames, Field.Store.NO, Field.Index.ANALYZED));
 
             return doc;
         }
@@ -81,29 +82,29 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
             }
 
 
-            var parser = new MultiFieldQueryParser(fields.ToArray(), az);
+            var parser = new MultiFieldQueryParser(LuceneVersion.LUCENE_48, fields.ToArray(), az);
             
             // The searcher is opened once and reused, so it keeps the index as it was at first
             // search and does not see a later IndexMessages run.
             if (searcher == null)
             {
-                searcher = new IndexSearcher(luceneStore);
+                searcher = new IndexSearcher(DirectoryReader.Open(luceneStore));
             }
             
-            var hits = searcher.Search(parser.Parse(searchFor));
+            var hits = searcher.Search(parser.Parse(searchFor), int.MaxValue);
 
             return convertFromHits(hits);
         }
 
-        private IEnumerable<PrivateMessage> convertFromHits(Hits hits)
+        private IEnumerable<PrivateMessage> convertFromHits(TopDocs hits)
         {
             var list = new List<PrivateMessage>();
 
             // Each hit is a linear scan of messageStore, so cost is hits times messages. Results
             // keep Lucene's relevance order.
-            for (int i = 0; i < hits.Length(); i++)
+            for (int i = 0; i < hits.ScoreDocs.Length; i++)
             {
-                var result = messageStore.FirstOrDefault(x => x.FingerPrint == hits.Doc(i).GetField("FingerPrint").StringValue());
+                var result = messageStore.FirstOrDefault(x => x.FingerPrint == searcher.Doc(hits.ScoreDocs[i].Doc).Get("FingerPrint"));
                 if (result != null)
                 {
                     list.Add(result);

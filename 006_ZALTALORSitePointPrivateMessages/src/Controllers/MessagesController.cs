@@ -36,7 +36,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Web.Controllers
                 return View(new MessageSearchViewData(CurrentMessageDb, CurrentMessageDb.Messages));
 
             var selectedMessages =
-                CurrentMessageDb.SearchMessages(opts.SearchTerm, opts.SelectedFolders, opts.SelectedUsers);
+                CurrentMessageDb.SearchMessages(opts.SearchTerm, opts.SelectedFolders, opts.SelectedUsers, opts.IncludeUsers);
 
             return View(new MessageSearchViewData(CurrentMessageDb, selectedMessages, opts));
         }
@@ -78,7 +78,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Web.Controllers
             // Each upload starts a fresh in-memory index and replaces the whole session set, so an
             // earlier import is discarded rather than merged.
             CurrentDirectory = new RAMDirectory();
-            CurrentAnalyzer = new SimpleAnalyzer();
+            CurrentAnalyzer = new Lucene.Net.Analysis.Core.SimpleAnalyzer(Lucene.Net.Util.LuceneVersion.LUCENE_48);
             var searcher = new LuceneMessageSearcher(CurrentDirectory, CurrentAnalyzer);
 
             CurrentMessageDb = export.ImportMessages(searcher, logger);

@@ -69,7 +69,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Model.Messages
         /// query parse error surfaces here. Both date bounds are inclusive. A null or empty folder
         /// or user filter means no filtering. The result is lazy.
         /// </summary>
-        public IEnumerable<PrivateMessage> SearchMessages(string searchTerm, string[] selectedFolders, int[] selectedUsers, DateTime startDate, DateTime endDate)
+        public IEnumerable<PrivateMessage> SearchMessages(string searchTerm, string[] selectedFolders, int[] selectedUsers, DateTime startDate, DateTime endDate, bool includeUsers = false)
         {
             IEnumerable<PrivateMessage> results = null;
 
@@ -79,7 +79,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Model.Messages
             }
             else
             {
-                results = searcher.SearchMessages(searchTerm);
+                results = searcher.SearchMessages(searchTerm, includeUsers);
             }
 
             // do some searching first
@@ -101,9 +101,9 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Model.Messages
             return searchResult;
         }
 
-        public IEnumerable<PrivateMessage> SearchMessages(string searchTerm, string[] selectedFolders, int[] selectedUsers)
+        public IEnumerable<PrivateMessage> SearchMessages(string searchTerm, string[] selectedFolders, int[] selectedUsers, bool includeUsers = false)
         {
-            return SearchMessages(searchTerm, selectedFolders, selectedUsers, DateTime.MinValue, DateTime.MaxValue);
+            return SearchMessages(searchTerm, selectedFolders, selectedUsers, DateTime.MinValue, DateTime.MaxValue, includeUsers);
         }
 
     }
