@@ -1,0 +1,1 @@
+<%@ Application Inherits="WeBlog.MvcApplication" Language="C#" %>
