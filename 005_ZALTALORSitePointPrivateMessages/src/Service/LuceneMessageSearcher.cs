@@ -29,7 +29,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
         }
 
         /// <summary>
-        /// The true flag creates a new index, discarding the previous one. messageStore is
+        /// OpenMode.CREATE creates a new index, discarding the previous one. messageStore is
         /// replaced, so search results map only to this batch.
         /// </summary>
         public void IndexMessages(IEnumerable<PrivateMessage> messages)
