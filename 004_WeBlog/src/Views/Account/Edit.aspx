@@ -1,0 +1,6 @@
+<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.EditUserFormViewModel>" %>
+<asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Strings.Accounts %></asp:Content>
+<asp:Content ContentPlaceHolderID="MainContent" runat="server">
+    <h1><%: Strings.Edit %></h1>
+    <% Html.RenderPartial("UserForm", Model); %>
+</asp:Content>

@@ -1,0 +1,10 @@
+<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage" %>
+<asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Strings.Account_ForgotUsername %></asp:Content>
+<asp:Content ContentPlaceHolderID="MainContent" runat="server">
+    <h1><%: Strings.Account_ForgotUsername %></h1>
+    <% using (Html.BeginForm()) { %>
+        <%: Html.ValidationSummary(true) %>
+        <p><%: Strings.Email %><br /><%: Html.TextBox("email") %> <%: Html.ValidationMessage("email") %></p>
+        <p><input type="submit" value="<%: Strings.Submit %>" /></p>
+    <% } %>
+</asp:Content>
