@@ -16,5 +16,10 @@ namespace Website.Controllers
             ViewData["text"] = "I am a Home Controller/SearchCriteriaSubController";
             return View();
         }
+
+        public ActionResult About()
+        {
+            return View();
+        }
     }
 }
