@@ -68,6 +68,7 @@ namespace WeBlog
             // If the database does not exist set it to be initialized
             DbDatabase.SetInitializer(new WeBlogContextInitializer());
 
+            AppStart_NinjectMVC3.Start();
             // Remove any default view engines
             ViewEngines.Engines.Clear();
 

@@ -2,7 +2,7 @@ using System.Security.Principal;
 using System.Web;
 using WeBlog.Models;
 
-public static class SecurityExtensions
+public static partial class SecurityExtensions
 {
     public static bool IsAdmin(this IPrincipal user)
     {

@@ -4,27 +4,8 @@ using WeBlog.Models;
 /// <summary>
 /// Role checks behind controller and view actions.
 /// </summary>
-public static class SecurityExtensions
+public static partial class SecurityExtensions
 {
-	// post permissions
-
-	public static bool CanDeletePost(this IPrincipal user)
-	{
-		return user.IsInRole(RoleValues.Admin.ToString());
-	}
-	
-	public static bool CanEditPost(this IPrincipal user, Post post)
-	{
-		return UserIsAdministratorOrOwnsPost(user, post);
-	}
-
-	public static bool CanCreatePost(this IPrincipal user)
-	{
-		// Every role except Subscriber may create posts.
-		return false == user.IsInRole(RoleValues.Subscriber.ToString());
-	}
-
-
 	// comment permissions
 	
 	public static bool CanEditComment(this IPrincipal user)
@@ -35,9 +16,9 @@ public static class SecurityExtensions
 	public static bool CanManageComment(this IPrincipal user)
 	{
 		return
-			user.IsInRole(RoleValues.Admin.ToString()) ||
-			user.IsInRole(RoleValues.Author.ToString()) ||
-			user.IsInRole(RoleValues.Editor.ToString());
+			user.IsInRole(Role.Admin) ||
+			user.IsInRole(Role.Author) ||
+			user.IsInRole(Role.Editor);
 	}
 
 	
@@ -45,18 +26,18 @@ public static class SecurityExtensions
 	
 	public static bool CanEditUser(this IPrincipal user, User editedUser)
 	{
-		return user.Identity.Name == editedUser.UserName || user.IsInRole(RoleValues.Admin.ToString());
+		return user.Identity.Name == editedUser.Email || user.IsInRole(Role.Admin);
 	}
 
 	public static bool CanDeleteUser(this IPrincipal user, User deletedUser)
 	{
 		// Admins can delete users, but never their own account.
-		return  null != deletedUser && user.Identity.Name != deletedUser.UserName && user.IsInRole(RoleValues.Admin.ToString());
+		return  null != deletedUser && user.Identity.Name != deletedUser.Email && user.IsInRole(Role.Admin);
 	}
 
 	public static bool CanCreateUser(this IPrincipal user)
 	{
-		return user.IsInRole(RoleValues.Admin.ToString());
+		return user.IsInRole(Role.Admin);
 	}
 
 
@@ -71,7 +52,7 @@ public static class SecurityExtensions
 
 	public static bool CanDeleteCategory(this IPrincipal user)
 	{
-		return user.IsInRole(RoleValues.Admin.ToString());
+		return user.IsInRole(Role.Admin);
 	}
 
 
@@ -83,7 +64,7 @@ public static class SecurityExtensions
 
 	public static bool CanDeleteLink(this IPrincipal user)
 	{
-		return user.IsInRole(RoleValues.Admin.ToString());
+		return user.IsInRole(Role.Admin);
 	}
 
 	
@@ -95,7 +76,7 @@ public static class SecurityExtensions
 
 	public static bool CanDeleteMenu(this IPrincipal user)
 	{
-		return user.IsInRole(RoleValues.Admin.ToString());
+		return user.IsInRole(Role.Admin);
 	}
 
 
@@ -111,16 +92,16 @@ public static class SecurityExtensions
 
 		// Post authors, Admins and Editors pass; Author must be loaded or this throws.
 		return
-			user.Identity.Name == post.Author.UserName ||
-			user.IsInRole(RoleValues.Admin.ToString()) ||
-			user.IsInRole(RoleValues.Editor.ToString());
+			user.Identity.Name == post.Author.Email ||
+			user.IsInRole(Role.Admin) ||
+			user.IsInRole(Role.Editor);
 	}
 
 	private static bool UserIsAdministratorOrContributor(IPrincipal user)
 	{
 		return
-			user.IsInRole(RoleValues.Admin.ToString()) ||
-			user.IsInRole(RoleValues.Editor.ToString());
+			user.IsInRole(Role.Admin) ||
+			user.IsInRole(Role.Editor);
 	}
 
 	#endregion

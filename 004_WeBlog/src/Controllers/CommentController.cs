@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Web.Mvc;
 using System.Web.Security;
 using WeBlog.ActionResults;
@@ -12,9 +13,11 @@ namespace WeBlog.Controllers
     {
         private readonly ICommentRepository _commentRepository;
         private readonly IEmailService _emailService;
+        private readonly IUserRepository _userRepository;
 
-        public CommentController(ICommentRepository commentRepository, IEmailService emailService)
+        public CommentController(ICommentRepository commentRepository, IEmailService emailService, IUserRepository userRepository)
         {
+            _userRepository = userRepository;
             _commentRepository = commentRepository;
             _emailService = emailService;
         }
@@ -104,7 +107,12 @@ namespace WeBlog.Controllers
         public JsonResult Flag(int commentId)
         {
             var comment = _commentRepository.FindById(commentId);
-            _emailService.SendCommentFlagged(comment);
+            // The site's admins get the mail, as with the contact form.
+            var users = _userRepository.FindAll()
+                .Where(x => x.RoleFlag == RoleValues.Admin)
+                .Select(x => x.Email)
+                .ToArray();
+            _emailService.SendCommentFlagged(comment, users);
 
             var result = new JsonResponse
             {

@@ -399,8 +399,12 @@ namespace WeBlog.Controllers
 		public JsonResult Flag(int id)
 		{
 			var post = _postRepository.FindById(id);
-			// Sent with an empty recipient list.
-			_emailService.SendPostFlagged(post, new string[0]);
+			// The site's admins get the mail, as with the contact form.
+			var users = _postRepository.FindUsers()
+				.Where(x => x.RoleFlag == RoleValues.Admin)
+				.Select(x => x.Email)
+				.ToArray();
+			_emailService.SendPostFlagged(post, users);
 			return Json(new JsonResponse
 			{
 				Success = true,

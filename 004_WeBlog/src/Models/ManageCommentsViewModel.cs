@@ -26,6 +26,20 @@ namespace WeBlog.Models
         #endregion 
         #region Methods
 
+        /// <summary>
+        /// Comments of the selected status (Any gives all) whose content, author or email holds
+        /// the query text.
+        /// </summary>
+        public override IQueryable<PostComment> GetSuperSet()
+        {
+            var comments = _repository.FindAll();
+            if (SelectedStatus != (int)CommentStatuses.Any)
+                comments = comments.Where(x => x.CommentStatus.Value == SelectedStatus);
+            if (!string.IsNullOrWhiteSpace(Query))
+                comments = comments.Where(x => x.Content.Contains(Query) || (x.Author != null && x.Author.Contains(Query)) || x.Email.Contains(Query));
+            return comments;
+        }
+
         public IEnumerable<SelectListItem> Statuses
         {
             get

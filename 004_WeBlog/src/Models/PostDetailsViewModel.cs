@@ -64,7 +64,7 @@ namespace WeBlog.Models
             if (user.IsInRole("Admin") || user.IsInRole("Editor"))
                 Comment.CommentStatus = CommentStatuses.Approved;
             else
-                Comment.CommentStatus = (Application.Configuration.ModerateComments) ? CommentStatuses.Moderated : CommentStatuses.Approved;
+                Comment.CommentStatus = (Application.Configuration.ModerateComments) ? CommentStatuses.Pending : CommentStatuses.Approved;
             
             // UserId is set from the thread principal, not from the user argument, so anonymous
             // posters leave it unset.
