@@ -106,10 +106,10 @@ namespace WeBlog.Controllers
 			}
 		}
 
-		public FileResult GetImage(string filename)
+		public FileResult GetImage(string id)
 		{
 			var destDir = FileManager.GetDirectory("Images");
-			string path = ResolvePath(destDir.FullName, filename);
+			string path = ResolvePath(destDir.FullName, id);
 
 			// The stream is closed by FileStreamResult after the response is written.
 			var fs = new FileStream(path, FileMode.Open);
