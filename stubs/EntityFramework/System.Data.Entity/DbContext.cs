@@ -84,10 +84,12 @@ namespace System.Data.Entity
     public class DbSet<TEntity> : IQueryable<TEntity> where TEntity : class
     {
         readonly DbContext _context;
+        readonly IQueryable<TEntity> _query;
 
         internal DbSet(DbContext context)
         {
             _context = context;
+            _query = new EnumerableQuery<TEntity>(Rows());
         }
 
         public TEntity Add(TEntity entity)
@@ -109,10 +111,16 @@ namespace System.Data.Entity
             return entity;
         }
 
-        /// <summary>Each enumeration reads the saved rows as they are then.</summary>
+        /// <summary>Each enumeration, and each query run, reads the saved rows as they are then.</summary>
+        IEnumerable<TEntity> Rows()
+        {
+            foreach (var entity in _context.Store.Rows<TEntity>())
+                yield return entity;
+        }
+
         public IEnumerator<TEntity> GetEnumerator()
         {
-            return _context.Store.Rows<TEntity>().GetEnumerator();
+            return Rows().GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -127,12 +135,12 @@ namespace System.Data.Entity
 
         public Expression Expression
         {
-            get { return Expression.Constant(this); }
+            get { return _query.Expression; }
         }
 
         public IQueryProvider Provider
         {
-            get { return new EnumerableQuery<TEntity>(this); }
+            get { return _query.Provider; }
         }
     }
 }
