@@ -218,6 +218,14 @@ namespace WeBlog.Services
         public static void SendEmail(MailMessage message)
         {
             var client = new SmtpClient();
+            // Mono's SmtpClient reads the host but not the delivery method of the smtp settings;
+            // a relative pickup folder is taken under the web root.
+            var settings = System.Configuration.ConfigurationManager.GetSection("system.net/mailSettings/smtp") as System.Net.Configuration.SmtpSection;
+            if (settings != null && settings.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+            {
+                client.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
+                client.PickupDirectoryLocation = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, settings.SpecifiedPickupDirectory.PickupDirectoryLocation);
+            }
             client.Send(message);
         }
     }

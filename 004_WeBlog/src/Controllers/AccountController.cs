@@ -47,7 +47,7 @@ namespace WeBlog.Controllers
 
                     if (Url.IsLocalUrl(returnUrl))
                         return Redirect(returnUrl);
-                    return RedirectToRoute("Default");
+                    return RedirectToAction("Index", "Post");
                 }
 
                 ModelState.AddModelError("", Strings.Account_LoginFailure);
@@ -60,7 +60,7 @@ namespace WeBlog.Controllers
         {
             FormsAuthentication.SignOut();
             Session.Remove("User");
-            return RedirectToRoute("Default");
+            return RedirectToAction("Index", "Post");
         }
 
         /// <summary>
