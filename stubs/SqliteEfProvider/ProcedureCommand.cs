@@ -1,6 +1,4 @@
-// Stands in for SQL Server's stored procedures: SQLite has none, so the table __procedures(name, definition) holds each
-// as a SQLite expression that, with the call's parameters bound, gives the SQL to run (T-SQL's EXEC(@sql)); and a new
-// database is built from its SQL file, as SQL Server's would be from its script.
+// Stands in for SQL Server's stored procedures and database creation, over SQLite.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -9,7 +7,9 @@ using Mono.Data.Sqlite;
 
 namespace SqliteEfProvider
 {
-    // SqliteCommand is sealed, hence the wrapper; DbCommandDefinition clones it for each execution.
+    // SQLite has no procedures: the table __procedures(name, definition) holds each as a SQLite expression that, with the
+    // call's parameters bound, gives the SQL to run (T-SQL's EXEC(@sql)). SqliteCommand is sealed, hence the wrapper;
+    // DbCommandDefinition clones it for each execution.
     sealed class ProcedureCommand : DbCommand, ICloneable
     {
         readonly SqliteCommand inner;

@@ -1,6 +1,4 @@
-// Stands in for MvcContrib's SubControllerActionToViewDataAttribute: after the action, runs each SubController parameter's
-// action (named as its class without "SubController") with the request's values, and puts into ViewData, under the
-// parameter's name, an Action that renders its result where the view calls it.
+// Stands in for MvcContrib's SubControllerActionToViewDataAttribute (sub-controllers run after the action, rendered by the view).
 using System;
 using System.Linq;
 using System.Web.Mvc;
@@ -8,7 +6,8 @@ using System.Web.Routing;
 
 namespace MvcContrib.Filters
 {
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method)]
+    // After the action, runs each SubController parameter's action (its class name without "SubController") with the
+    // request's values, and puts into ViewData, under the parameter's name, an Action that renders its result where the view calls it.
     public class SubControllerActionToViewDataAttribute : ActionFilterAttribute
     {
         public override void OnActionExecuting(ActionExecutingContext filterContext)
