@@ -2,8 +2,6 @@ using System.Linq;
 using System.Web.Mvc;
 using System.Xml;
 using System.Xml.Linq;
-using WeBlog.Helpers;
-using WeBlog.Models;
 using WeBlog.Repositories;
 
 namespace WeBlog.ActionResults

@@ -196,7 +196,7 @@ namespace WeBlog.Services.MetaWeblog
                     categories = post.Categories.Select(c => c.Name).ToArray(),
                     dateCreated = post.PublishDate ?? DateTime.Now,
                     description = post.Content,
-                    userid = post.Author.ToString(),
+                    userid = post.Author.UserId.ToString(),
                     postid = post.PostId.ToString(),
                     wp_slug = post.Slug,
                     permalink = post.GetPermalink().PathAndQuery
@@ -252,7 +252,7 @@ namespace WeBlog.Services.MetaWeblog
                     categories = x.Categories.Select(c => c.Name).ToArray(),
                     dateCreated = x.PublishDate ?? DateTime.Now,
                     description = x.Content,
-                    userid = x.Author.ToString(),
+                    userid = x.Author.UserId.ToString(),
                     postid = x.PostId.ToString(),
                     wp_slug = x.Slug,
                     permalink = x.GetPermalink().PathAndQuery
