@@ -184,7 +184,7 @@ namespace Tests.WeBlog.Admin
         public void WidgetIsAddedMovedEditedAndDeleted()
         {
             Func<NameValueCollection, WidgetController> widgets = form => Make(_admin, () => new WidgetController(new WidgetRepository()), form);
-            widgets(null).Add("Tags", 1);
+            Assert.Equal("Post", ((RedirectToRouteResult)widgets(null).Add("Tags", 1)).RouteValues["controller"]);
             var added = new WidgetRepository().FindAll().OrderByDescending(x => x.WidgetId).First();
             Assert.Equal("Tags", added.Title);
 

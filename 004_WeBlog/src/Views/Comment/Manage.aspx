@@ -19,7 +19,7 @@
     <td><%: comment.DateTime %> <%: comment.CommentStatus %></td>
     <td><a href="#" class="jsonPost" data-url="<%= Url.Action("Approve", new { commentId = comment.PostCommentId }) %>"><%: Strings.Approve %></a>
         | <a href="#" class="jsonPost" data-url="<%= Url.Action("Delete", new { commentId = comment.PostCommentId }) %>"
-             data-confirm="<%= Strings.Comment_ConfirmDeleteString %>"><%: Strings.Delete %></a></td>
+             data-confirm="<%: Strings.Comment_ConfirmDeleteString %>"><%: Strings.Delete %></a></td>
 </tr>
 <% } %>
 </table>

@@ -12,7 +12,7 @@
     <td><%: page.Published %></td>
     <td><%= Html.ActionLink(Strings.Edit, "Edit", new { id = page.PageId }) %>
         | <a href="#" class="jsonPost" data-url="<%= Url.Action("Delete", new { id = page.PageId }) %>"
-             data-confirm="<%= string.Format(Strings.Page_ConfirmDeleteFormatString, Html.Encode(page.Title)) %>"><%: Strings.Delete %></a></td>
+             data-confirm="<%: string.Format(Strings.Page_ConfirmDeleteFormatString, page.Title) %>"><%: Strings.Delete %></a></td>
 </tr>
 <% } %>
 </table>

@@ -20,7 +20,7 @@
     <td><%= Html.ActionLink(Strings.Edit, "Edit", new { id = post.PostId }) %>
     <% if (Page.User.CanDeletePost()) { %>
         | <a href="#" class="jsonPost" data-url="<%= Url.Action("Delete", new { id = post.PostId }) %>"
-             data-confirm="<%= string.Format(Strings.Post_ConfirmDeleteFormatString, Html.Encode(post.Title)) %>"><%: Strings.Delete %></a>
+             data-confirm="<%: string.Format(Strings.Post_ConfirmDeleteFormatString, post.Title) %>"><%: Strings.Delete %></a>
     <% } %></td>
 </tr>
 <% } %>

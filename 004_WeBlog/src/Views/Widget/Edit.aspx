@@ -4,7 +4,7 @@
 <h2><%: Strings.Edit %> <%: Model.Name %></h2>
 <% using (Html.BeginForm()) { %>
     <p><%: Strings.Title %><br /><%= Html.TextBoxFor(m => m.Title) %></p>
-    <p><%= Html.CheckBoxFor(m => m.ShowTitle) %> ShowTitle</p>
+    <p><%= Html.CheckBoxFor(m => m.ShowTitle) %> Show title</p>
     <input type="submit" value="<%: Strings.Save %>" /> <a href="/"><%: Strings.Home %></a>
 <% } %>
 </asp:Content>
