@@ -78,7 +78,7 @@ namespace WeBlog.Controllers
 
             _repository.Add(widget);
             _repository.Save();
-            return RedirectToRoute("Default");
+            return RedirectToRoute("Default", new { controller = "Post", action = "Index" });
         }
 
         [WeBlogAuthorize(Roles = "Admin")]
