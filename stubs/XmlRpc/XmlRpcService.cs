@@ -44,7 +44,7 @@ namespace CookComputing.XmlRpc
                 answer = new XElement("fault", ToXml(new Fault { faultCode = fault.FaultCode, faultString = fault.FaultString }));
             }
             context.Response.ContentType = "text/xml";
-            context.Response.Write(new XDeclaration("1.0", "utf-8", null) + "\n" + new XElement("methodResponse", answer));
+            context.Response.Write(new XDeclaration("1.0", "utf-8", null) + new XElement("methodResponse", answer).ToString(SaveOptions.DisableFormatting));
         }
 
         class Fault

@@ -32,8 +32,8 @@ namespace WeBlog.Services.MetaWeblog
         private Uri Makelink(string controller, string action, string id)
         {
             var uriBase = new Uri(HttpContext.Current.Request.Url.GetComponents(UriComponents.SchemeAndServer, UriFormat.Unescaped));
-            return string.IsNullOrWhiteSpace(action) ? new Uri(string.Format("{0}/{1}/{2}", uriBase, controller, id))
-                : new Uri(string.Format("{0}/{1}/{2}/{3}", uriBase, controller, action, id));
+            return string.IsNullOrWhiteSpace(action) ? new Uri(string.Format("{0}{1}/{2}", uriBase, controller, id))
+                : new Uri(string.Format("{0}{1}/{2}/{3}", uriBase, controller, action, id));
         }
 
         private User FindByEmail(string email)
@@ -75,8 +75,8 @@ namespace WeBlog.Services.MetaWeblog
                     count = x.Posts.Count,
                     tag_id = 1, //NOTE - Unused data, fake it.
                     slug = x.Name, //NOTE - Unused data, fake it.
-                    html_url = Makelink("Tag", string.Empty, x.Name).PathAndQuery,
-                    rss_url = Makelink("Tag", string.Empty, x.Name).PathAndQuery
+                    html_url = Makelink("Tags", string.Empty, x.Name).PathAndQuery,
+                    rss_url = Makelink("Tags", string.Empty, x.Name).PathAndQuery
                 });
 
                 return results.ToArray();
@@ -219,8 +219,8 @@ namespace WeBlog.Services.MetaWeblog
                     categoryid = x.CategoryId.ToString(),
                     description = x.Description,
                     title = x.Name,
-                    htmlUrl = Makelink("Category", string.Empty, x.Name).PathAndQuery,
-                    rssUrl = Makelink("Category", string.Empty, x.Name).PathAndQuery
+                    htmlUrl = Makelink("Categories", string.Empty, x.Name).PathAndQuery,
+                    rssUrl = Makelink("Categories", string.Empty, x.Name).PathAndQuery
                 });
 
                 return results.ToArray();
