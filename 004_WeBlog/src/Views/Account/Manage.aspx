@@ -12,7 +12,7 @@
             <td><%: string.Join(", ", user.GetRoles()) %></td>
             <td>
                 <%: Html.ActionLink(Strings.Edit, "Edit", new { id = user.UserId }) %>
-                <% if (Page.User.CanDeleteUser(user)) { %>| <%: Html.ActionLink(Strings.Delete, "Delete", new { id = user.UserId }) %><% } %>
+                <% if (Page.User.CanDeleteUser(user)) { %>| <a href="#" class="jsonPost" data-url="<%: Url.Action("Delete", new { id = user.UserId }) %>" data-confirm="<%: string.Format(Strings.Account_ConfirmDeleteFormatString, user.FullName) %>"><%: Strings.Delete %></a><% } %>
             </td>
         </tr>
     <% } %>
