@@ -2,7 +2,6 @@
 <div class="widgetBar" id="column<%: Model.Column %>">
 <% foreach (var id in Model.WidgetIds) { Html.RenderAction("View", "Widget", new { id }); } %>
 <%-- blog admin: admin controls of the sidebar go here --%>
-<script type="text/javascript" src="<%: Url.Content("~/Scripts/admin.js") %>"></script>
 <% if (Page.User.IsAdmin()) { var widgets = new WeBlog.Repositories.WidgetRepository(); %>
 <div class="widgetAdminBar">
 <% foreach (var id in Model.WidgetIds) { %>
