@@ -1,7 +1,5 @@
-using System.Collections.Specialized;
+using System;
 using System.Configuration;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Web;
@@ -23,17 +21,13 @@ namespace Tests.WeBlog.Services
         [Fact]
         public void ValidateRecaptchaAsksTheVerifierOfTheSetting()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            var port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            // As in the blog, ASP.NET's configuration serves appSettings: one collection, set here for the run.
+            // Outside ASP.NET, Mono's System.Web puts in ConfigurationManager a web configuration that can't read App.config
+            // (RecaptchaVerifyUrl, the stand-in on port 18091): undo it, as tests/ContactManager does.
             RuntimeHelpers.RunClassConstructor(typeof(HttpRuntime).TypeHandle);
-            var settings = ConfigurationManager.AppSettings;
-            typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, false);
-            settings["RecaptchaVerifyUrl"] = "http://127.0.0.1:" + port + "/verify";
+            typeof(ConfigurationManager).GetMethod("ChangeConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null,
+                new[] { Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true) });
 
-            var verifier = Verifier.Start(port, "seven");
+            var verifier = Verifier.Start(18091, "seven");
             try
             {
                 Assert.Equal("True success", Answer(RecaptchaUtils.ValidateRecaptcha("key", "127.0.0.1", "challenge", "seven")));
