@@ -19,17 +19,31 @@ using Tests.WeBlog.Admin;
 
 namespace Tests.WeBlog.Pages
 {
-    public class PagesTests
+    public class PagesTests : IClassFixture<PagesTests.AppConfig>
     {
-        static PagesTests()
+        /// <summary>
+        /// Outside ASP.NET, Mono's System.Web puts in ConfigurationManager a web configuration that can't read App.config
+        /// (the mail settings): these tests use App.config's, as tests/ContactManager does, and hand the web one back after.
+        /// FormsAuthentication needs the app's virtual path.
+        /// </summary>
+        public sealed class AppConfig : IDisposable
         {
-            // Outside ASP.NET, Mono's System.Web puts in ConfigurationManager a web configuration that can't read App.config
-            // (the mail settings): undo it, as tests/ContactManager does. FormsAuthentication needs the app's virtual path.
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(HttpRuntime).TypeHandle);
-            typeof(System.Configuration.ConfigurationManager).GetMethod("ChangeConfigurationSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null,
-                new[] { Activator.CreateInstance(typeof(System.Configuration.ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true) });
-            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Mail"));
+            readonly object _web;
+
+            public AppConfig()
+            {
+                AppDomain.CurrentDomain.SetData(".appVPath", "/");
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(HttpRuntime).TypeHandle);
+                _web = Change(Activator.CreateInstance(typeof(System.Configuration.ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
+                Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Mail"));
+            }
+
+            static object Change(object system)
+            {
+                return typeof(System.Configuration.ConfigurationManager).GetMethod("ChangeConfigurationSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new[] { system });
+            }
+
+            public void Dispose() { Change(_web); }
         }
 
         public PagesTests()
