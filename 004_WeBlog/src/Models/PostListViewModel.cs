@@ -11,6 +11,7 @@ namespace WeBlog.Models
             : base(settings)
         {
             settings.DefaultSortColumn = "PublishDate";
+            settings.Direction = MvcContrib.Sorting.SortDirection.Descending;
             _postRepository = postRepository;
         }
 
