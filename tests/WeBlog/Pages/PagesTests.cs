@@ -277,6 +277,23 @@ namespace Tests.WeBlog.Pages
         }
 
         [Fact]
+        public void FlaggingAPostOrACommentMailsTheAdmins()
+        {
+            var posts = new PostRepository();
+            var post = posts.FindBySlug("Welcome-To-WeBlog");
+            Assert.True(((JsonResponse)Posts().Flag(post.PostId).Data).Success);
+            Assert.Contains("has been flagged: Welcome to WeBlog!", LastMailTo("admin@site.example"));
+
+            var comment = new PostComment { Email = "reader@site.example", Content = "flag me", DateTime = DateTime.Now, CommentStatus = CommentStatuses.Approved };
+            post.PostComments.Add(comment);
+            posts.Save();
+            var controller = new CommentController(new CommentRepository(), new EmailService(Application.Configuration), new UserRepository());
+            Web.For(controller);
+            Assert.True(((JsonResponse)controller.Flag(comment.PostCommentId).Data).Success);
+            Assert.Contains("A comment has been flagged", LastMailTo("admin@site.example"));
+        }
+
+        [Fact]
         public void HelpersTheViewsUse()
         {
             Assert.Equal("1.5 KB", 1536L.FormatBytes());
