@@ -37,7 +37,7 @@ namespace WeBlog.Controllers
             var w = new WidgetViewModel
             {
                 Id = widget.WidgetId,
-                Title = widget.Title,
+                Title = widget.ShowTitle ? widget.Title : null,
                 ViewName = "~/Widgets/" + view.Name + "/View.ascx",
                 ViewData = view.ViewModel,
                 IsEditable = view.IsEditable
