@@ -10,9 +10,9 @@ using System.Runtime.CompilerServices;
 namespace System.Data.Entity
 {
     /// <summary>
-    /// Holds the saved entities of one context type for the application's life. Entities are shared by
-    /// all contexts of the type; SaveChanges inserts, deletes and keeps keys, foreign keys and navigations
-    /// in agreement.
+    /// Holds the saved entities of one context type for the application's life. No context hands them
+    /// out (each has its own objects); its SaveChanges writes to them, then Save inserts, deletes and
+    /// keeps keys, foreign keys and navigations in agreement.
     /// </summary>
     internal sealed class MemoryStore
     {
@@ -63,20 +63,23 @@ namespace System.Data.Entity
                 return _rows[Model.Info(typeof(T))].Cast<T>().ToList();
         }
 
-        public int Save(List<object> addedList, List<object> deletedList, List<object> modifiedList)
+        /// <summary>The saved entities.</summary>
+        public HashSet<object> Saved()
         {
-            var all = new HashSet<object>(_rows.Values.SelectMany(x => x), Same.Instance);
+            return new HashSet<object>(_rows.Values.SelectMany(x => x), Same.Instance);
+        }
 
-            // A modified entity that is not the saved one (e.g. bound from a form) writes its values over it.
-            foreach (var entity in modifiedList)
-            {
-                var info = Model.Info(entity.GetType());
-                var key = info.Key.GetValue(entity);
-                var saved = _rows[info].FirstOrDefault(x => Equals(info.Key.GetValue(x), key));
-                if (saved != null && !ReferenceEquals(saved, entity))
-                    foreach (var property in info.Scalars)
-                        property.SetValue(saved, property.GetValue(entity));
-            }
+        /// <summary>The saved entity with the key of the given one, or null.</summary>
+        public object Find(object entity)
+        {
+            var info = Model.Info(entity.GetType());
+            var key = info.Key.GetValue(entity);
+            return _rows[info].FirstOrDefault(x => Equals(info.Key.GetValue(x), key));
+        }
+
+        public int Save(List<object> addedList, List<object> deletedList)
+        {
+            var all = Saved();
 
             // New entities: those added, and any reached through a navigation of a saved or new entity.
             var added = new List<object>();
@@ -198,7 +201,21 @@ namespace System.Data.Entity
             foreach (var entity in deleted)
                 _rows[Model.Info(entity.GetType())].RemoveAll(x => ReferenceEquals(x, entity));
 
-            return added.Count + deleted.Count + modifiedList.Count;
+            return added.Count + deleted.Count;
+        }
+    }
+
+    /// <summary>What an entity holds: its scalars, its references and its collections' items, and the saved entity it stands for.</summary>
+    internal sealed class Image
+    {
+        public object Saved;
+        public object[] Values, References;
+        public List<object>[] Collections;
+
+        public bool Holds(Image other)
+        {
+            return Values.SequenceEqual(other.Values) && References.SequenceEqual(other.References, Same.Instance)
+                && Collections.Zip(other.Collections, (x, y) => x.Count == y.Count && !x.Except(y, Same.Instance).Any()).All(x => x);
         }
     }
 
@@ -353,6 +370,54 @@ namespace System.Data.Entity
                 && (Nullable.GetUnderlyingType(x.PropertyType) ?? x.PropertyType) == principal.Key.PropertyType);
         }
 
+        /// <summary>An image of the entity, the targets of its references and collections given through map.</summary>
+        public Image Read(object entity, Func<object, object> map)
+        {
+            return new Image
+            {
+                Values = Scalars.Select(x => x.GetValue(entity)).ToArray(),
+                References = References.Select(x => x.GetValue(entity)).Select(x => x == null ? null : map(x)).ToArray(),
+                Collections = Collections.Select(x => x.Items(entity).Select(map).ToList()).ToArray()
+            };
+        }
+
+        public void Write(object entity, Image image)
+        {
+            Update(entity, null, image, true);
+        }
+
+        /// <summary>Gives the entity what differs between two images of it (every scalar when all); true if anything did.</summary>
+        public bool Update(object entity, Image before, Image now, bool all)
+        {
+            var changed = all;
+            for (var i = 0; i < Scalars.Count; i++)
+                if (all || !Equals(before.Values[i], now.Values[i]))
+                {
+                    Scalars[i].SetValue(entity, now.Values[i]);
+                    changed = true;
+                }
+            for (var i = 0; i < References.Count; i++)
+                if (before == null || !ReferenceEquals(before.References[i], now.References[i]))
+                {
+                    References[i].SetValue(entity, now.References[i]);
+                    changed = true;
+                }
+            for (var i = 0; i < Collections.Count; i++)
+                if (before == null)
+                    Collections[i].Set(entity, now.Collections[i]);
+                else
+                {
+                    var more = now.Collections[i].Except(before.Collections[i], Same.Instance).ToList();
+                    var less = before.Collections[i].Except(now.Collections[i], Same.Instance).ToList();
+                    foreach (var item in more)
+                        Collections[i].Add(entity, item);
+                    foreach (var item in less)
+                        Collections[i].Remove(entity, item);
+                    changed |= more.Count + less.Count > 0;
+                }
+            return changed;
+        }
+
         public IEnumerable<object> Navigations(object entity)
         {
             return References.Select(x => x.GetValue(entity)).Where(x => x != null)
@@ -427,6 +492,7 @@ namespace System.Data.Entity
         /// <summary>Makes the collection hold exactly the wanted items, keeping the order of those it has.</summary>
         public void Set(object owner, IEnumerable<object> wanted)
         {
+            Create(owner);
             var want = wanted.ToList();
             var have = Items(owner);
             foreach (var item in have.Where(x => !want.Contains(x, Same.Instance)))
