@@ -382,9 +382,6 @@ namespace WeBlog.Controllers
 			if (cookie == null)
 			{
 				cookie = new HttpCookie("WeBlog-Votes");
-				// A new cookie is added to the response at once so later value writes reach the
-				// client.
-				Response.Cookies.Add(cookie);
 			}
 
 			if (cookie[key] != null)
@@ -393,6 +390,8 @@ namespace WeBlog.Controllers
 			}
 
 			cookie[key] = rating.ToString();
+			// The cookie, new or from the request, goes back to the client with the new key.
+			Response.Cookies.Add(cookie);
 			return true;
 		}
 
