@@ -89,6 +89,10 @@ namespace Tests.WeBlog.Admin
             Assert.Equal(title + " edited", post.Title);
             Assert.Equal("Blogging", post.Tags.Single().Name);
             Assert.Empty(post.Categories);
+            // A refused edit leaves the stored post as it was.
+            var refused = Posts(_admin, new NameValueCollection { { "Post.Title", "" }, { "Post.Content", "<p>new</p>" } });
+            Assert.IsType<ViewResult>(refused.Edit(post.PostId, "Blogging", null));
+            Assert.Equal(title + " edited", new PostRepository().FindById(post.PostId).Title);
 
             var manage = Posts(_admin, new NameValueCollection { { "Query", title } });
             Assert.Equal(post.PostId, ((ManagePostsViewModel)((ViewResult)manage.Manage(new GridSettings())).Model).Data.Single().PostId);
@@ -110,16 +114,34 @@ namespace Tests.WeBlog.Admin
         }
 
         [Fact]
-        public void ASecondRatingBySameUserIsRefused()
+        public void ASecondRatingBySameUserOrVisitorCookieIsRefused()
         {
             var posts = new PostRepository();
             var post = new Post { Title = NewName(), Content = "x", AuthorId = _admin.UserId, LastModified = DateTime.Now, Published = true };
+            var other = new Post { Title = NewName(), Content = "x", AuthorId = _admin.UserId, LastModified = DateTime.Now, Published = true };
             posts.Add(post);
+            posts.Add(other);
             posts.Save();
 
             Assert.True(Success(Posts(_admin).SaveRating(post.PostId, 4)));
             Assert.False(Success(Posts(_admin).SaveRating(post.PostId, 5)));
             Assert.Equal(4, new PostRepository().FindById(post.PostId).PostRatings.Single().Rating);
+
+            // A visitor sends back the vote cookie of the last answer.
+            var cookie = new HttpCookie("WeBlog-Votes");
+            Func<int, bool> vote = id =>
+            {
+                var controller = new PostController(new PostRepository(), null);
+                var context = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
+                context.Request.Cookies.Add(cookie);
+                controller.ControllerContext = new ControllerContext(new HttpContextWrapper(context), new System.Web.Routing.RouteData(), controller);
+                var success = Success(controller.SaveRating(id, 3));
+                cookie = context.Response.Cookies["WeBlog-Votes"];
+                return success;
+            };
+            Assert.True(vote(post.PostId));
+            Assert.True(vote(other.PostId));
+            Assert.False(vote(other.PostId));
         }
 
         [Fact]
@@ -174,9 +196,11 @@ namespace Tests.WeBlog.Admin
             Assert.True(Success(comments(null).Approve(comment.PostCommentId)));
             Assert.Single(manage(new NameValueCollection { { "SelectedStatus", "2" }, { "Query", text } }).Data);
             Assert.True(Success(comments(null).UpdateStatus(new[] { comment.PostCommentId }, (int)CommentStatuses.Pending)));
+            Assert.False(Success(comments(null).UpdateStatus(new[] { comment.PostCommentId, 99999 }, (int)CommentStatuses.Approved)));
             Assert.Equal((int)CommentStatuses.Pending, new CommentRepository().FindById(comment.PostCommentId).CommentStatus.Value);
 
             Assert.True(Success(comments(null).Delete(comment.PostCommentId)));
+            Assert.False(Success(comments(null).Delete(99999)));
             Assert.Null(new CommentRepository().FindById(comment.PostCommentId));
         }
 
@@ -199,6 +223,7 @@ namespace Tests.WeBlog.Admin
             Assert.Equal("Cloud", new WidgetRepository().FindById(added.WidgetId).Title);
 
             Assert.True(Success(widgets(null).Delete(added.WidgetId)));
+            Assert.False(Success(widgets(null).Delete(99999)));
             Assert.Null(new WidgetRepository().FindById(added.WidgetId));
         }
 

@@ -137,7 +137,7 @@ namespace Tests.WeBlog.Pages
         public void SearchFindsPublishedPostsByTitleOrContent()
         {
             var home = new HomeController(new PostRepository(), null);
-            Assert.Contains(Model<SearchViewModel>(home.Search("blogging platform", new GridSettings())).Data, x => x.Slug == "Welcome-To-WeBlog");
+            Assert.Contains(Model<SearchViewModel>(home.Search("welcome to weblog", new GridSettings())).Data, x => x.Slug == "Welcome-To-WeBlog");
             Assert.Empty(Model<SearchViewModel>(home.Search("no such words", new GridSettings())).Data);
         }
 
