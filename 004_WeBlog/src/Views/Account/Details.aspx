@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.UserProfileModel>" %>
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.UserProfileModel>" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Model.User.FullName %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <h1><%: Strings.Account_PublicProfile %>: <%: Model.User.FullName %></h1>

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.EditUserFormViewModel>" %>
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.EditUserFormViewModel>" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Strings.Accounts %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <h1><%: Strings.Edit %></h1>

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage" %>
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Strings.Account_ForgotPassword %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <h1><%: Strings.Account_ForgotPassword %></h1>

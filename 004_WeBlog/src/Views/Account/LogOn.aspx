@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.LogOnModel>" %>
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.LogOnModel>" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Strings.Account_SignIn %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <h1><%: string.Format(Strings.Account_LoginSiteNameFormatString, Html.GetSettings().SiteName) %></h1>

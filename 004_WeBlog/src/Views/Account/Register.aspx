@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.RegisterModel>" %>
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.RegisterModel>" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Strings.Account_Register %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <h1><%: Strings.Account_Register %></h1>

@@ -1,5 +1,4 @@
 <%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage" %>
-<%@ Import Namespace="WeBlog.Resources" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Strings.Admin_SiteAdministration %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
 <h2><%: Strings.Admin_SiteAdministration %></h2>

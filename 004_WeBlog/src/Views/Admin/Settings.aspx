@@ -1,5 +1,4 @@
 <%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.SettingsViewModel>" %>
-<%@ Import Namespace="WeBlog.Resources" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Strings.Settings %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
 <h2><%: Strings.Settings %></h2>

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.CategoryDetailsViewModel>" %>
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.CategoryDetailsViewModel>" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Model.Category.Name %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <h1><%: Strings.Category %>: <%: Model.Category.Name %></h1>

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.ContactViewModel>" %>
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.ContactViewModel>" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Strings.Contact %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <h1><%: Strings.Contact %></h1>

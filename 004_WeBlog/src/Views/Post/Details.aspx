@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.PostDetailsViewModel>" %>
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.PostDetailsViewModel>" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Model.Post.Title %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
 <% var post = Model.Post; var settings = Html.GetSettings(); %>
@@ -15,11 +15,7 @@
         <p class="postCategories"><%: Strings.Categories %>:
         <% foreach (var category in post.Categories) { %><a href="<%: Url.RouteUrl("ViewCategory", new { name = category.Name }) %>"><%: category.Name %></a> <% } %>
         </p>
-        <%-- blog admin: rating stars (Html.Ratings) and flag links go here --%>
-        <style type="text/css">.stars { display: inline-block; width: 8px; height: 16px; cursor: pointer; background: #ccc; } .star-left_on, .star-right_on { background: #fc0; }
-            .star-left_on, .star-left_off { border-radius: 8px 0 0 8px; } .star-right_on, .star-right_off { border-radius: 0 8px 8px 0; margin-right: 2px; }</style>
         <p><%= Html.Ratings(post) %> <a href="#" class="jsonPost" data-stay data-url="<%: Url.Action("Flag", "Post", new { id = post.PostId }) %>"><%: Strings.Post_Flag %></a></p>
-        <%-- blog admin: end --%>
         <% if (settings.SocialNetworkingSupport) { %><p><%: Html.AddThisLink(post, "addthis_button") %></p><% } %>
     </div>
     <div id="comments">
@@ -32,7 +28,7 @@
                 <%: comment.DateTime.ToString(settings.DateFormat) %>
             </p>
             <p><%: comment.Content %></p>
-            <%-- blog admin --%><p><a href="#" class="jsonPost" data-stay data-url="<%: Url.Action("Flag", "Comment", new { commentId = comment.PostCommentId }) %>"><%: Strings.Comment_Flag %></a></p>
+            <p><a href="#" class="jsonPost" data-stay data-url="<%: Url.Action("Flag", "Comment", new { commentId = comment.PostCommentId }) %>"><%: Strings.Comment_Flag %></a></p>
         </div>
         <% } %>
     </div>

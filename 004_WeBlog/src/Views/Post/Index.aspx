@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.PostListViewModel>" %>
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.PostListViewModel>" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Strings.Home %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <% Html.RenderPartial("PostList", Model); %>

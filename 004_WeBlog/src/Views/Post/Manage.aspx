@@ -1,5 +1,4 @@
 <%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage<WeBlog.Models.ManagePostsViewModel>" %>
-<%@ Import Namespace="WeBlog.Resources" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Strings.Posts %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
 <h2><%: Strings.Posts %></h2>

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage<System.Web.Mvc.HandleErrorInfo>" %>
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage<System.Web.Mvc.HandleErrorInfo>" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server">Error</asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <h1>Error</h1>

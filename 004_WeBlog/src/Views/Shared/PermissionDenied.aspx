@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Themes/Default/Theme.master" Inherits="System.Web.Mvc.ViewPage" %>
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage" %>
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server">Permission Denied</asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <h1>Permission Denied</h1>

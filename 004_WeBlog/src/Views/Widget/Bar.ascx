@@ -1,7 +1,6 @@
 <%@ Control Language="C#" Inherits="System.Web.Mvc.ViewUserControl<WeBlog.Models.WidgetBarModel>" %>
 <div class="widgetBar" id="column<%: Model.Column %>">
 <% foreach (var id in Model.WidgetIds) { Html.RenderAction("View", "Widget", new { id }); } %>
-<%-- blog admin: admin controls of the sidebar go here --%>
 <% if (Page.User.IsAdmin()) { var widgets = new WeBlog.Repositories.WidgetRepository(); %>
 <div class="widgetAdminBar">
 <% foreach (var id in Model.WidgetIds) { %>
@@ -13,5 +12,4 @@
 <% using (Html.BeginForm("Add", "Widget")) { %><%= Html.DropDownList("slug", Model.RegisteredWidgets) %><%= Html.Hidden("column", Model.Column) %> <input type="submit" value="<%: Strings.Add %>" /><% } %>
 </div>
 <% } %>
-<%-- blog admin: end --%>
 </div>
