@@ -14,11 +14,7 @@ namespace SubSonic
     {
         private static SqliteCommand CreateCommand(string sql, object[] parameters)
         {
-            // The AppDomain's own config file (App.config, Web.config or a test assembly's config):
-            // under Mono, ConfigurationManager.ConnectionStrings stops showing it once System.Web is
-            // loaded in a domain that has no entry assembly.
-            var map = new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
-            ConnectionStringSettings settings = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).ConnectionStrings.ConnectionStrings["SubSonic"];
+            ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings["SubSonic"];
             if (settings == null)
             {
                 throw new ConfigurationErrorsException("The connection string \"SubSonic\" is missing from the config.");

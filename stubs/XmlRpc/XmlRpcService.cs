@@ -62,8 +62,6 @@ namespace CookComputing.XmlRpc
                 typed = new XElement("i4", value);
             else if (value is bool)
                 typed = new XElement("boolean", (bool)value ? "1" : "0");
-            else if (value is double)
-                typed = new XElement("double", ((double)value).ToString("R", CultureInfo.InvariantCulture));
             else if (value is DateTime)
                 typed = new XElement("dateTime.iso8601", ((DateTime)value).ToString("yyyyMMdd'T'HH:mm:ss", CultureInfo.InvariantCulture));
             else if (value is byte[])
@@ -87,8 +85,6 @@ namespace CookComputing.XmlRpc
                 return int.Parse(text.Trim(), CultureInfo.InvariantCulture);
             if (type == typeof(bool))
                 return text.Trim() == "1" || text.Trim().Equals("true", StringComparison.OrdinalIgnoreCase);
-            if (type == typeof(double))
-                return double.Parse(text.Trim(), CultureInfo.InvariantCulture);
             if (type == typeof(DateTime))
                 return DateTime.ParseExact(text.Trim().Replace("-", ""), new[] { "yyyyMMdd'T'HH:mm:ss", "yyyyMMdd'T'HH:mm:ssZ", "yyyyMMdd'T'HH:mm:ssK" },
                     CultureInfo.InvariantCulture, DateTimeStyles.None);

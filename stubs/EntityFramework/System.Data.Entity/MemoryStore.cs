@@ -314,11 +314,8 @@ namespace System.Data.Entity
 
         public EntityInfo Info(Type type)
         {
-            for (var t = type; t != null; t = t.BaseType)
-            {
-                EntityInfo info;
-                if (Types.TryGetValue(t, out info)) return info;
-            }
+            EntityInfo info;
+            if (Types.TryGetValue(type, out info)) return info;
             throw new InvalidOperationException("The entity type " + type.Name + " is not part of the model for this context.");
         }
 
@@ -342,14 +339,11 @@ namespace System.Data.Entity
             Type = type;
         }
 
-        /// <summary>The key is the [Key] property, else TypeNameId, else Id.</summary>
+        /// <summary>The key is the [Key] property.</summary>
         public void Build(Model model)
         {
             var properties = Type.GetProperties().Where(x => x.CanRead && x.CanWrite && x.GetIndexParameters().Length == 0).ToList();
-            Key = properties.FirstOrDefault(x => x.IsDefined(typeof(KeyAttribute), true))
-                ?? properties.FirstOrDefault(x => x.Name == Type.Name + "Id")
-                ?? properties.FirstOrDefault(x => x.Name == "Id");
-            if (Key == null) throw new InvalidOperationException("The entity type " + Type.Name + " has no key.");
+            Key = properties.First(x => x.IsDefined(typeof(KeyAttribute), true));
 
             foreach (var property in properties)
             {
