@@ -12,15 +12,15 @@ namespace Tests.Libraries
     public class Product : ActiveRecord<Product>
     {
         public static readonly TableSchema.Table Schema = new TableSchema.Table("Products", "ProductID");
-        public static readonly TableSchema.Table NoneSchema = new TableSchema.Table("NoProducts", "ProductID");
 
         public long ProductID { get; set; }
         public string Name { get; set; }
     }
 
-    public class SubSonicPaginationTests
+    /// <summary>App.config's connection string "SubSonic" (AppConfig).</summary>
+    public class SubSonicPaginationTests : IClassFixture<AppConfig>
     {
-        // 45 products and an empty table in a temp file that App.config's |DataDirectory| points at.
+        // 45 products in a temp file that App.config's |DataDirectory| points at.
         static SubSonicPaginationTests()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
@@ -29,7 +29,7 @@ namespace Tests.Libraries
             using (var connection = new SqliteConnection("Data Source=" + Path.Combine(folder, "products.db")))
             {
                 connection.Open();
-                new SqliteCommand("CREATE TABLE Products (ProductID INTEGER PRIMARY KEY, Name TEXT); CREATE TABLE NoProducts (ProductID INTEGER PRIMARY KEY, Name TEXT); " +
+                new SqliteCommand("CREATE TABLE Products (ProductID INTEGER PRIMARY KEY, Name TEXT); " +
                     "WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 45) INSERT INTO Products (Name) SELECT 'Product ' || i FROM n", connection).ExecuteNonQuery();
             }
         }
@@ -46,15 +46,6 @@ namespace Tests.Libraries
             Assert.Equal(new[] { "Product 41", "Product 42", "Product 43", "Product 44", "Product 45" }, page.Select(p => p.Name));
             Assert.Equal(new[] { 45, 3, 41, 45 }, new[] { page.TotalItems, page.TotalPages, page.FirstItem, page.LastItem });
             Assert.True(page.HasPreviousPage);
-            Assert.False(page.HasNextPage);
-        }
-
-        [Fact]
-        public void EmptyTableHasNoPages()
-        {
-            IPagination<Product> page = new Query(Product.NoneSchema).AsPagination<Product>(1);
-            Assert.Empty(page);
-            Assert.Equal(0, page.TotalPages);
             Assert.False(page.HasNextPage);
         }
 

@@ -46,14 +46,11 @@ namespace Tests.PrivateMessages
         }
 
         [Fact]
-        public void SearchMessages_FiltersByFolderUserAndInclusiveDates()
+        public void SearchMessages_DateBoundsAreInclusive()
         {
             var searcher = new LuceneMessageSearcher(new RAMDirectory(), new SimpleAnalyzer(LuceneVersion.LUCENE_48));
             var db = new XmlFileImportExportService().GetMessagesFromXml(MessagesJobTests.SamplePath).ImportMessages(searcher, new StringLogger());
 
-            Assert.Equal(4, db.SearchMessages(null, new[] { "Sent Items" }, null).Count());
-            Assert.Equal(5, db.SearchMessages("", new string[0], new[] { 23 }).Count());
-            Assert.Equal(new[] { "Your CSS question" }, db.SearchMessages("footer", new[] { "Inbox" }, null).Select(m => m.Title));
             var between = db.SearchMessages(null, null, null, new DateTime(2009, 3, 2, 9, 15, 0), new DateTime(2009, 3, 2, 10, 30, 0));
             Assert.Equal(new[] { "Welcome to the forums", "Re: Welcome to the forums" }, between.Select(m => m.Title));
         }

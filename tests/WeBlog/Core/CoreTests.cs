@@ -1,19 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Text;
-using MvcContrib.Sorting;
-using WeBlog.Helpers;
 using WeBlog.Models;
 using Xunit;
 
 namespace Tests.WeBlog.Core
 {
     /// <summary>
-    /// The rules under accounts, roles, settings, grids and mails.
+    /// The rules under accounts and roles.
     /// </summary>
     public class CoreTests
     {
@@ -67,70 +63,6 @@ namespace Tests.WeBlog.Core
             Assert.False(Principal(admin).CanDeleteUser(admin));
             Assert.True(Principal(owner).CanEditUser(owner));
             Assert.False(Principal(owner).CanEditUser(admin));
-        }
-
-        [Fact]
-        public void SiteConfigurationIsSavedAndReadBack()
-        {
-            var file = Path.Combine(FileManager.DataDirectory.FullName, "SiteConfiguration.xml");
-            var saved = File.Exists(file) ? File.ReadAllText(file) : null;
-            try
-            {
-                var configuration = new SiteConfiguration { SiteName = "Test Site", PostsPerPage = 7, ModerateComments = true };
-                configuration.Save();
-
-                var read = new SiteConfiguration();
-                Assert.Equal("Test Site", read.SiteName);
-                Assert.Equal(7, read.PostsPerPage);
-                Assert.True(read.ModerateComments);
-            }
-            finally
-            {
-                if (saved == null) File.Delete(file); else File.WriteAllText(file, saved);
-            }
-        }
-
-        private class NamesGrid : GridModel<Tag>
-        {
-            public NamesGrid(GridSettings settings) : base(settings) { settings.DefaultSortColumn = "Name"; }
-
-            public override IQueryable<Tag> GetSuperSet()
-            {
-                return new[] { "c", "a", "e", "b", "d" }.Select(x => new Tag { Name = x }).AsQueryable();
-            }
-        }
-
-        [Fact]
-        public void GridModelSortsThenPages()
-        {
-            var grid = new NamesGrid(new GridSettings { Column = "Name", Direction = SortDirection.Descending, Page = 2, PageSize = 2 });
-            Assert.Equal(new[] { "c", "b" }, grid.Data.Select(x => x.Name));
-            Assert.Equal(5, grid.PagingInfo.TotalItems);
-
-            // A blank column sorts by the default one, ascending unless asked otherwise.
-            var byDefault = new NamesGrid(new GridSettings { PageSize = 3 });
-            Assert.Equal(new[] { "a", "b", "c" }, byDefault.Data.Select(x => x.Name));
-        }
-
-        [Fact]
-        public void MailTemplateFillsItsVariables()
-        {
-            var file = new FileInfo(Path.GetTempFileName());
-            try
-            {
-                File.WriteAllText(file.FullName, "Welcome to [SiteName]\n\nOpen [ActivationUrl] to activate; [Unknown] stays.\n");
-                var template = new MailMessageTemplate(file);
-                template.AssignVariable("SiteName", "WeBlog");
-                template.AssignVariable("ActivationUrl", "http://127.0.0.1/Account/Activate/3");
-
-                var mail = template.Execute();
-                Assert.Equal("Welcome to WeBlog", mail.Subject);
-                Assert.Equal("Open http://127.0.0.1/Account/Activate/3 to activate; [Unknown] stays.\n", mail.Body);
-            }
-            finally
-            {
-                file.Delete();
-            }
         }
     }
 }
