@@ -48,12 +48,12 @@ namespace WeBlog.DataContext
             {
                 Title = "Welcome to WeBlog!",
                 Content = @"<p>WeBlog (pronounced We Blog) is a blogging platform based on MVC and jQuery.</p>
-                                <p><strong>Login:</strong>admin@site.example<br /><strong>Password:</strong> admin</p>",
+                                <p><strong>Login:</strong>admin@site.example</p>",
                 Slug = "Welcome-To-WeBlog",
                 AreCommentsEnabled = true,
                 Description = "Welcome to WeBlog",
                 Featured = true,
-                AuthorId = admin.UserId,
+                Author = admin,
                 PublishDate = DateTime.Now,
                 Published = true,
                 LastModified = DateTime.Now,

@@ -42,8 +42,16 @@ namespace WeBlog.Modules
             if (authCookie != null)
             {
 
-                FormsAuthenticationTicket authTicket = FormsAuthentication.Decrypt(authCookie.Value);
-                if (authTicket == null)
+                FormsAuthenticationTicket authTicket;
+                try
+                {
+                    authTicket = FormsAuthentication.Decrypt(authCookie.Value);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                if (authTicket == null || authTicket.Expired)
                     return;
                 var userIdentity = new GenericIdentity(authTicket.Name);
                 string[] roles = authTicket.UserData.Split(new char[] { ',' });

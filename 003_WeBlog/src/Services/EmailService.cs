@@ -217,16 +217,18 @@ namespace WeBlog.Services
         /// <param name="message">The message.</param>
         public static void SendEmail(MailMessage message)
         {
-            var client = new SmtpClient();
-            // Mono's SmtpClient reads the host but not the delivery method of the smtp settings;
-            // a relative pickup folder is taken under the web root.
-            var settings = System.Configuration.ConfigurationManager.GetSection("system.net/mailSettings/smtp") as System.Net.Configuration.SmtpSection;
-            if (settings != null && settings.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+            using (var client = new SmtpClient())
             {
-                client.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
-                client.PickupDirectoryLocation = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, settings.SpecifiedPickupDirectory.PickupDirectoryLocation);
+                // Mono's SmtpClient reads the host but not the delivery method of the smtp settings;
+                // a relative pickup folder is taken under the web root.
+                var settings = System.Configuration.ConfigurationManager.GetSection("system.net/mailSettings/smtp") as System.Net.Configuration.SmtpSection;
+                if (settings != null && settings.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+                {
+                    client.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
+                    client.PickupDirectoryLocation = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, settings.SpecifiedPickupDirectory.PickupDirectoryLocation);
+                }
+                client.Send(message);
             }
-            client.Send(message);
         }
     }
 }

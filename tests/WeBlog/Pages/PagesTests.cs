@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Data.Entity.Database;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
@@ -179,6 +180,22 @@ namespace Tests.WeBlog.Pages
             var ticket = System.Web.Security.FormsAuthentication.Decrypt(accounts.Response.Cookies[System.Web.Security.FormsAuthentication.FormsCookieName].Value);
             Assert.Equal("vera@mail.example", ticket.Name);
             Assert.Equal("Subscriber", ticket.UserData);
+            // AuthorizationModule reads a valid ticket's roles; an expired or malformed one leaves the request anonymous.
+            Func<string, System.Security.Principal.IPrincipal> begin = value =>
+            {
+                var context = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
+                context.Request.Cookies.Add(new HttpCookie(System.Web.Security.FormsAuthentication.FormsCookieName, value));
+                var application = new HttpApplication();
+                typeof(HttpApplication).GetField("context", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(application, context);
+                typeof(global::WeBlog.Modules.AuthorizationModule).GetMethod("context_BeginRequest", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(new global::WeBlog.Modules.AuthorizationModule(), new object[] { application, EventArgs.Empty });
+                return context.User;
+            };
+            Func<int, string> ticketEnding = hours => System.Web.Security.FormsAuthentication.Encrypt(
+                new System.Web.Security.FormsAuthenticationTicket(1, "vera@mail.example", DateTime.Now.AddHours(-2), DateTime.Now.AddHours(hours), false, "Subscriber"));
+            Assert.True(begin(ticketEnding(1)).IsInRole("Subscriber"));
+            Assert.Null(begin(ticketEnding(-1)));
+            Assert.Null(begin("abc"));
 
             Accounts().ForgotPassword("vera@mail.example");
             var password = System.Text.RegularExpressions.Regex.Match(LastMailTo("vera@mail.example"), @"Password: ([A-Z]{6})").Groups[1].Value;

@@ -118,5 +118,34 @@ namespace Tests.WeBlog.Services
             Assert.Equal(new[] { "Own post" }, api.GetRecentPosts("1", "author@feeds.test", "pw", 10).Select(x => x.title));
             Assert.Contains("Welcome to WeBlog!", api.GetRecentPosts("1", "admin@site.example", "admin", 10).Select(x => x.title));
         }
+
+        [Fact]
+        public void AnAuthorChangesNoOthersPostAndAnEditorsEditKeepsAuthorAndDateAndMakesASlug()
+        {
+            var users = new UserRepository();
+            users.Add(new User { FirstName = "Other", LastName = "Author", Email = "other@feeds.test", Password = "pw", Activated = true, RoleFlag = RoleValues.Author });
+            users.Add(new User { FirstName = "Ed", LastName = "Itor", Email = "editor@feeds.test", Password = "pw", Activated = true, RoleFlag = RoleValues.Editor });
+            users.Save();
+            var admin = users.FindByEmail("admin@site.example");
+            var published = DateTime.Now.AddDays(-3);
+            var repository = new PostRepository();
+            var post = new global::WeBlog.Models.Post { Title = "Admins post", Content = "c", Slug = "admins-post", Published = true, PublishDate = published, LastModified = published, AuthorId = admin.UserId };
+            repository.Add(post);
+            repository.Save();
+            var id = post.PostId.ToString();
+            var edit = new global::WeBlog.Services.MetaWeblog.Post { title = "Edited by the editor", description = "new", categories = new string[0], mt_keywords = "" };
+
+            IMetaWeblog api = new MetaWeblog(new PostRepository(), new SiteConfiguration());
+            Assert.Throws<CookComputing.XmlRpc.XmlRpcFaultException>(() => api.UpdatePost(id, "other@feeds.test", "pw", edit, true));
+            Assert.Throws<CookComputing.XmlRpc.XmlRpcFaultException>(() => api.DeletePost("", id, "other@feeds.test", "pw", true));
+            Assert.NotNull(new PostRepository().FindById(post.PostId));
+
+            Assert.True(((IMetaWeblog)new MetaWeblog(new PostRepository(), new SiteConfiguration())).UpdatePost(id, "editor@feeds.test", "pw", edit, true));
+            var stored = new PostRepository().FindById(post.PostId);
+            Assert.Equal("Edited by the editor", stored.Title);
+            Assert.Equal(admin.UserId, stored.AuthorId);
+            Assert.Equal(published, stored.PublishDate);
+            Assert.Equal(global::WeBlog.Utils.RemoveIllegalCharacters("Edited by the editor"), stored.Slug);
+        }
     }
 }

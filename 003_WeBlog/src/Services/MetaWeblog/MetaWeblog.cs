@@ -9,6 +9,7 @@ using System.Web.Mvc;
 using WeBlog.Helpers;
 using WeBlog.Models;
 using WeBlog.Repositories;
+using WeBlog.Resources;
 
 namespace WeBlog.Services.MetaWeblog
 {
@@ -164,14 +165,20 @@ namespace WeBlog.Services.MetaWeblog
                 int id = int.Parse(postid);
 
                 var originalPost = _postRepository.FindById(id);
+                if (!CanChangePost(user, originalPost))
+                    throw new XmlRpcFaultException(0, Strings.Validation_PermissionDenied);
                 originalPost.Title = post.title;
                 originalPost.Content = post.description;
                 originalPost.LastModified = DateTime.Now;
                 originalPost.Published = publish;
                 originalPost.Slug = post.wp_slug;
-                if (originalPost.Published)
+
+                if (string.IsNullOrWhiteSpace(post.wp_slug))
+                    originalPost.Slug = Utils.RemoveIllegalCharacters(originalPost.Title);
+
+                if (originalPost.Published && originalPost.PublishDate == null)
                     originalPost.PublishDate = DateTime.Now;
-                originalPost.Author = user;
+                originalPost.Author = originalPost.Author ?? user;
 
                 UpdateCategories(originalPost, post.categories);
                 UpdateTags(originalPost, post.mt_keywords);
@@ -298,6 +305,8 @@ namespace WeBlog.Services.MetaWeblog
             {
                 var id = int.Parse(postid);
                 var post = _postRepository.FindById(id);
+                if (!CanChangePost(FindByEmail(username), post))
+                    throw new XmlRpcFaultException(0, Strings.Validation_PermissionDenied);
                 _postRepository.Delete(post);
                 _postRepository.Save();
                 return true;
@@ -341,6 +350,14 @@ namespace WeBlog.Services.MetaWeblog
                 return userInfo;
             }
             throw new XmlRpcFaultException(0, "User is not valid!");
+        }
+
+        /// <summary>
+        /// Admins and editors may change any post, other users only their own.
+        /// </summary>
+        private static bool CanChangePost(User user, Models.Post post)
+        {
+            return user.IsInRole("Admin") || user.IsInRole("Editor") || post.AuthorId == user.UserId;
         }
 
         private bool ValidateUser(String username, String password)
