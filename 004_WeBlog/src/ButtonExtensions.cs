@@ -28,7 +28,7 @@ public static class ButtonExtensions
         controllerName = string.IsNullOrWhiteSpace(controllerName) ? html.ViewContext.RouteData.Values["controller"].ToString() : controllerName;
         // The link text is a single space so the anchor shows almost nothing but still carries the
         // href.
-        var anchor = html.ActionLink(" ", actionName, controllerName, routeValues, new { id = anchorId });
+        var anchor = html.ActionLink(" ", actionName, controllerName, routeValues, new RouteValueDictionary(new { id = anchorId }));
         htmlTextWriter.Write(anchor.ToHtmlString());
         return MvcHtmlString.Create(htmlTextWriter.InnerWriter.ToString());
     }

@@ -37,7 +37,7 @@ public static class HTMLHelpers
         return string.Format(
             "<img src='http://www.gravatar.com/avatar/{0}.jpg?s=48' alt='{1}' />",
             email.GetMD5Hash(),
-            title);
+            helper.AttributeEncode(title));
     }
 
     public static MvcHtmlString AddThisLink(this HtmlHelper helper, Post post, string className)

@@ -34,6 +34,7 @@ namespace WeBlog.Controllers
             return View(posts);
 		}
 
+		[Authorize]
 		public ActionResult Manage(GridSettings settings)
 		{
 			var posts = new ManagePostsViewModel(settings, _postRepository, CurrentUser);

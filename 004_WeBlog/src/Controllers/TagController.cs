@@ -31,7 +31,7 @@ namespace WeBlog.Controllers
         [WeBlogAuthorize("Admin", "Author", "Editor")]
         public ActionResult Delete(int[] tagIds)
         {
-            foreach (var id in tagIds)
+            foreach (var id in tagIds ?? new int[0])
             {
                 var tag = _repository.FindById(id);
 

@@ -106,12 +106,13 @@ namespace WeBlog.Controllers
         {
             try
             {
-                // Rows are renumbered over all widgets, not only those in col; the moved widget is
-                // removed and reinserted at the requested index.
-                var ids = _repository.FindAll().Where(x => x.WidgetId != id).OrderBy(x => x.Row).Select(x => x.WidgetId).ToList();
+                // Rows are renumbered over the widgets of col; the moved widget is put in col and
+                // inserted at the requested index.
+                var ids = _repository.FindAll().Where(x => x.WidgetId != id && x.Column == col).OrderBy(x => x.Row).Select(x => x.WidgetId).ToList();
                 // row must lie from 0 to the list count; a value outside that throws and is
                 // reported as a failed JSON response.
                 ids.Insert(row, id);
+                _repository.FindById(id).Column = col;
                 // Rows are rewritten as 0,1,2,..., e.g. moving id 7 to row 1 among [3,5] gives
                 // 3→0, 7→1, 5→2.
                 var rowCount = 0;

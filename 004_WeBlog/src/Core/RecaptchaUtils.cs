@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Web;
 using System.Web.Mvc;
 
 namespace WeBlog.Core
@@ -12,7 +13,7 @@ namespace WeBlog.Core
         {
             var requestBody = string.Format(
                     "privatekey={0}&remoteip={1}&challenge={2}&response={3}",
-                    privateKey, remoteip, challenge, response);
+                    HttpUtility.UrlEncode(privateKey), HttpUtility.UrlEncode(remoteip), HttpUtility.UrlEncode(challenge), HttpUtility.UrlEncode(response));
             var result = new JsonResult();
             var requestBytes = Encoding.ASCII.GetBytes(requestBody);
             var verifyPath = new Uri(System.Configuration.ConfigurationManager.AppSettings["RecaptchaVerifyUrl"] ?? "http://api-verify.recaptcha.net/verify");

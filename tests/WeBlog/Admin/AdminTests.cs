@@ -96,6 +96,10 @@ namespace Tests.WeBlog.Admin
 
             var manage = Posts(_admin, new NameValueCollection { { "Query", title } });
             Assert.Equal(post.PostId, ((ManagePostsViewModel)((ViewResult)manage.Manage(new GridSettings())).Model).Data.Single().PostId);
+            // A visitor who has not logged on is not let in.
+            var anonymous = Posts(new User { Email = "" });
+            new ControllerActionInvoker().InvokeAction(anonymous.ControllerContext, "Manage");
+            Assert.Equal(401, anonymous.Response.StatusCode);
 
             Assert.True(Success(Posts(_admin).Delete(post.PostId)));
             Assert.Null(new PostRepository().FindById(post.PostId));
@@ -208,13 +212,13 @@ namespace Tests.WeBlog.Admin
         public void WidgetIsAddedMovedEditedAndDeleted()
         {
             Func<NameValueCollection, WidgetController> widgets = form => Make(_admin, () => new WidgetController(new WidgetRepository()), form);
-            Assert.Equal("Post", ((RedirectToRouteResult)widgets(null).Add("Tags", 1)).RouteValues["controller"]);
+            Assert.Equal("Post", ((RedirectToRouteResult)widgets(null).Add("Tags", 2)).RouteValues["controller"]);
             var added = new WidgetRepository().FindAll().OrderByDescending(x => x.WidgetId).First();
             Assert.Equal("Tags", added.Title);
 
-            // Rows are renumbered 0, 1, 2... over all widgets, the moved one at the index asked for.
+            // Moved to column 1: its rows are renumbered 0, 1, 2..., the moved one at the index asked for.
             Assert.True(Success(widgets(null).SavePosition(added.WidgetId, 1, 1)));
-            var rows = new WidgetRepository().FindAll().OrderBy(x => x.Row).ToList();
+            var rows = new WidgetRepository().FindAll().Where(x => x.Column == 1).OrderBy(x => x.Row).ToList();
             Assert.Equal(Enumerable.Range(0, rows.Count).Cast<int?>(), rows.Select(x => x.Row));
             Assert.Equal(added.WidgetId, rows[1].WidgetId);
             Assert.False(Success(widgets(null).SavePosition(added.WidgetId, 1, rows.Count + 1)));

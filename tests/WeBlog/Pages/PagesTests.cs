@@ -296,7 +296,9 @@ namespace Tests.WeBlog.Pages
             MvcApplication.RegisterRoutes(routes);
             var html = new HtmlHelper(new ViewContext(context, new WebFormView(context, "~/Views/Post/Index.aspx"), new ViewDataDictionary(), new TempDataDictionary(), TextWriter.Null), new ViewPage(), routes);
             Assert.Matches("onclick=\"document.location.href=\\$\\('#([0-9a-f-]+)'\\).attr\\('href'\\)\".*<a href=\"/Account/Manage\" id=\"\\1\">", html.CancelButton("Manage", "Account").ToString());
+            Assert.Contains("<a href=\"/Post/Edit/5\" id=", html.CancelButton("Edit", "Post", new RouteValueDictionary { { "id", 5 } }).ToString());
             Assert.Contains("avatar/4da7a16237e0856bf3b286dd3f43a9fb.jpg", html.GravatarImage("ann@mail.example", "Ann"));
+            Assert.Contains("alt='O&#39;Brien &lt;b>'", html.GravatarImage("ann@mail.example", "O'Brien <b>"));
             Assert.Contains("href=\"http://127.0.0.1:8081/Posts/Welcome-To-WeBlog\"", html.AddThisLink(new Post { Slug = "Welcome-To-WeBlog", Title = "Welcome" }, "addthis").ToString());
             Assert.Equal(typeof(Application).Assembly.GetName().Version.ToString(), html.CurrentVersion());
             Assert.Equal(new[] { "Default" }, new ThemeManager(new DirectoryInfo(Path.Combine(Web.Root, "Themes"))).Themes("Default").Where(x => x.Selected).Select(x => x.Text));

@@ -2,7 +2,7 @@
 <asp:Content ContentPlaceHolderID="TitleContent" runat="server"><%: Model.User.FullName %></asp:Content>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <h1><%: Strings.Account_PublicProfile %>: <%: Model.User.FullName %></h1>
-    <p><%= Html.GravatarImage(Model.User.Email, Html.Encode(Model.User.FullName)) %></p>
+    <p><%= Html.GravatarImage(Model.User.Email, Model.User.FullName) %></p>
     <h2><%: Strings.Posts %></h2>
     <ul>
     <% foreach (var post in Model.Posts) { %>

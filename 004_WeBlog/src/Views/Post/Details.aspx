@@ -22,7 +22,7 @@
         <h2><%: Strings.Comments %></h2>
         <% foreach (var comment in Model.ApprovedComments) { %>
         <div class="comment">
-            <%= Html.GravatarImage(comment.Email, Html.Encode(comment.Author)) %>
+            <%= Html.GravatarImage(comment.Email, comment.Author) %>
             <p class="commentInfo">
                 <% if (string.IsNullOrWhiteSpace(comment.Website)) { %><%: comment.Author %><% } else { %><a href="<%: comment.Website %>" rel="nofollow"><%: comment.Author %></a><% } %>
                 <%: comment.DateTime.ToString(settings.DateFormat) %>
