@@ -46,6 +46,21 @@ namespace Tests.PrivateMessages
         }
 
         [Fact]
+        public void LuceneMessageSearcher_SearchesWhatWasIndexedLast()
+        {
+            var searcher = new LuceneMessageSearcher(new RAMDirectory(), new SimpleAnalyzer(LuceneVersion.LUCENE_48));
+            var users = new List<ForumUser>();
+            var first = Convert("bob", 7, "alice", users);
+            searcher.IndexMessages(new[] { first });
+            Assert.Equal(new[] { first }, searcher.SearchMessages("b"));
+
+            var second = Convert("alice", 12, "bob", users);
+            second.Body = "again";
+            searcher.IndexMessages(new[] { second });
+            Assert.Equal(new[] { second }, searcher.SearchMessages("again"));
+        }
+
+        [Fact]
         public void SearchMessages_DateBoundsAreInclusive()
         {
             var searcher = new LuceneMessageSearcher(new RAMDirectory(), new SimpleAnalyzer(LuceneVersion.LUCENE_48));

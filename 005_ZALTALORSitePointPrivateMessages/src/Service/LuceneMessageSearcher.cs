@@ -36,14 +36,27 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
         {
             var writer = new IndexWriter(luceneStore, new IndexWriterConfig(LuceneVersion.LUCENE_48, az) { OpenMode = OpenMode.CREATE });
             this.messageStore = new List<PrivateMessage>();
-            foreach (var message in messages)
+            try
             {
-                var document = createDocumentFrom(message);
-                writer.AddDocument(document);
-                messageStore.Add(message);
+                foreach (var message in messages)
+                {
+                    var document = createDocumentFrom(message);
+                    writer.AddDocument(document);
+                    messageStore.Add(message);
+                }
+            }
+            finally
+            {
+                writer.Dispose();
             }
 
-            writer.Dispose();
+            // A searcher opened before this run reads the old index: close it, the next search opens
+            // a new one.
+            if (searcher != null)
+            {
+                searcher.IndexReader.Dispose();
+                searcher = null;
+            }
 
         }
 
@@ -55,8 +68,8 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
             // The fingerprint is the only stored field. It links a hit back to the in-memory
             // message, so equal-content messages all resolve to the first one stored.
             doc.Add(new Field("FingerPrint", pm.FingerPrint, Field.Store.YES, Field.Index.NO));
-            doc.Add(new Field("Title", pm.Title, Field.Store.NO, Field.Index.ANALYZED));
-            doc.Add(new Field("Body", pm.Body, Field.Store.NO, Field.Index.ANALYZED));
+            doc.Add(new Field("Title", pm.Title ?? string.Empty, Field.Store.NO, Field.Index.ANALYZED));
+            doc.Add(new Field("Body", pm.Body ?? string.Empty, Field.Store.NO, Field.Index.ANALYZED));
             // Left untokenized, so this field only matches the exact full name.
             doc.Add(new Field("FromUser", fromUserName, Field.Store.NO, Field.Index.NOT_ANALYZED));
             doc.Add(new Field("ToUsers", pm.ToUserNames, Field.Store.NO, Field.Index.ANALYZED));
@@ -84,8 +97,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
 
             var parser = new MultiFieldQueryParser(LuceneVersion.LUCENE_48, fields.ToArray(), az);
             
-            // The searcher is opened once and reused, so it keeps the index as it was at first
-            // search and does not see a later IndexMessages run.
+            // The searcher is opened once and reused until IndexMessages runs again.
             if (searcher == null)
             {
                 searcher = new IndexSearcher(DirectoryReader.Open(luceneStore));

@@ -9,13 +9,9 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Infrastructure.Logging
             Debug.WriteLine(message);
         }
 
-        /// <summary>
-        /// The param is converted with ToString first, so this overload of Debug.WriteLine takes it
-        /// as the category and the message is written unformatted. A null param throws here.
-        /// </summary>
         public void LogMessage(string message, object param)
         {
-            Debug.WriteLine(message, param.ToString());
+            Debug.WriteLine(string.Format(message, param));
         }
 
         public void LogMessage(string messageFormat, object[] messageParams)
@@ -32,7 +28,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Infrastructure.Logging
 
         public void LogError(string message, object param)
         {
-            Debug.WriteLine(message, param.ToString());
+            Debug.WriteLine(string.Format(message, param));
         }
 
         public void LogError(string messageFormat, object[] messageParams)

@@ -3,9 +3,8 @@ using System;
 namespace ZALTALOR.SitePointPrivateMessages.Core.Model.Messages
 {
     /// <summary>
-    /// Equality compares a hash of Id and Name, so it is hash-based rather than exact, and changing
-    /// Id after the user has been put into a set or dictionary invalidates it. Ordering uses Name
-    /// only.
+    /// Equality compares Id and Name, and changing Id after the user has been put into a set or
+    /// dictionary invalidates it. Ordering uses Name only.
     /// </summary>
     public class ForumUser : IEquatable<ForumUser>, IComparable<ForumUser>
     {
@@ -28,7 +27,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Model.Messages
             // non-ForumUser therefore throws too.
             if (other == null) throw new ArgumentNullException("other");
 
-            return other.GetHashCode() == this.GetHashCode();
+            return other.Id == this.Id && other.Name == this.Name;
         }
 
         #endregion
@@ -47,7 +46,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Model.Messages
         public override int GetHashCode()
         {
             // For Id 12 and name "bob" this hashes "12bob". Id 1 with "2bob" hashes the same
-            // string, so the two compare equal.
+            // string; Equals still tells the two apart.
             return string.Concat(Id, Name).GetHashCode();
         }
 

@@ -153,7 +153,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Model.Messages
         public string HtmlBody()
         {
             // Encodes first so the inserted <br /> tags stay as markup.
-            return HttpUtility.HtmlEncode(Body).Replace("\n", "<br />");
+            return HttpUtility.HtmlEncode(Body ?? string.Empty).Replace("\n", "<br />");
         }
     }
 }
