@@ -19,8 +19,8 @@ using ZALTALOR.SitePointPrivateMessages.Web.Models;
 namespace ZALTALOR.SitePointPrivateMessages.Web.Controllers
 {
     /// <summary>
-    /// Every action here relies on an import having filled the session; Index and Message redirect
-    /// home when it has not.
+    /// Every action here relies on an import having filled the session; Index, Message and Export
+    /// redirect home when it has not.
     /// </summary>
     public class MessagesController : SpPmControllerBase
     {
@@ -73,7 +73,17 @@ namespace ZALTALOR.SitePointPrivateMessages.Web.Controllers
             // DTDs.
             reader.XmlResolver = null;
             var svc = new XmlFileImportExportService();
-            var export = svc.GetMessagesFromXml(reader);
+            SitePointMessageExport export;
+            try
+            {
+                export = svc.GetMessagesFromXml(reader);
+            }
+            catch (InvalidOperationException x)
+            {
+                // Not well-formed, or not an export: back to the page given, else home, with the reason.
+                ErrorMessage = x.Message;
+                return Url.IsLocalUrl(errorReturnUrl) ? (ActionResult)Redirect(errorReturnUrl) : RedirectToAction("Index", "Home");
+            }
 
             // Each upload starts a fresh in-memory index and replaces the whole session set, so an
             // earlier import is discarded rather than merged.
@@ -93,6 +103,12 @@ namespace ZALTALOR.SitePointPrivateMessages.Web.Controllers
         [HttpPost]
         public ActionResult Export(string Export_All_Imported, string Export_All_Visible, string Export_Selected, MessageExportOption[] Msg)
         {
+            if (CurrentMessageDb == null)
+                return RedirectToAction("Index", "Home");
+
+            // No rows listed posts no Msg.
+            Msg = Msg ?? new MessageExportOption[0];
+
             if (!string.IsNullOrEmpty(Export_All_Imported))
             {
                 var fullExport = CurrentMessageDb.ExportMessages(new StringLogger());
@@ -119,7 +135,8 @@ namespace ZALTALOR.SitePointPrivateMessages.Web.Controllers
 
             var logger = new StringLogger();
             var exportedMessages = new List<ExportedMessage>();
-            foreach (var msg in toExport)
+            // A fingerprint that no longer matches a message in the session is left out.
+            foreach (var msg in toExport.Where(x => x != null))
             {
                 exportedMessages.Add(msg.ConvertToExport(logger));
             }
