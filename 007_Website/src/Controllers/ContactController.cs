@@ -20,12 +20,14 @@ namespace Website.Controllers
             ViewData["text"] = "I am a Contact controller";
 
             // search the matching contacts based on criteria
-            ContactManagerEntities context = new ContactManagerEntities();
-            string criteria = SearchHelper.GetSqlCriteria(
-                routeValues.SearchText, routeValues.Category);
-            List<Contact> contactList = context.GetContacts(criteria).ToList();
+            using (ContactManagerEntities context = new ContactManagerEntities())
+            {
+                string criteria = SearchHelper.GetSqlCriteria(
+                    routeValues.SearchText, routeValues.Category);
+                List<Contact> contactList = context.GetContacts(criteria).ToList();
 
-            ViewData["contactList"] = contactList;
+                ViewData["contactList"] = contactList;
+            }
 
             return View();
         }
