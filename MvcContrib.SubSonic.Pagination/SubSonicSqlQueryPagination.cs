@@ -90,7 +90,7 @@ namespace MvcContrib.SubSonic.Pagination
         {
             // Reading TotalItems triggers the load, so TotalPages and HasNextPage also cause the
             // queries to run.
-            get { return (int)Math.Ceiling((double)TotalItems / (double)PageSize); }
+            get { return (int)Math.Ceiling((double)TotalItems / PageSize); }
         }
         // Calculates the FirstItem property
         public virtual int FirstItem

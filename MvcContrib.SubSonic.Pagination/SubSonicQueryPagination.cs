@@ -107,7 +107,7 @@ namespace MvcContrib.SubSonic.Pagination
         public virtual int TotalPages
         {
             // Loads through TotalItems. For example, 45 items at 20 per page give 3 pages.
-            get { return (int)Math.Ceiling((double)TotalItems / (double)PageSize); }
+            get { return (int)Math.Ceiling((double)TotalItems / PageSize); }
         }
         // Calculates the FirstItem property
         public virtual int FirstItem

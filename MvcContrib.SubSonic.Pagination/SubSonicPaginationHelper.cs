@@ -4,7 +4,7 @@ using SubSonic;
 
 namespace MvcContrib.SubSonic.Pagination
 {
-    public static class SubSonicPaginationHelpe
+    public static class SubSonicPaginationHelper
     {
         public const int DEFAULT_PAGE_SIZE = 20;
 

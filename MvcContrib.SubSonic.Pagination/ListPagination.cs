@@ -71,7 +71,7 @@ namespace MvcContrib.SubSonic.Pagination
         public int TotalPages
         {
             // Rounds up, so 45 items at 20 per page give 3 pages, and zero items give 0.
-            get { return (int)Math.Ceiling((double)TotalItems / (double)PageSize); }
+            get { return (int)Math.Ceiling((double)TotalItems / PageSize); }
         }
         // Calculates the FirstItem property
         public int FirstItem
