@@ -22,8 +22,8 @@ namespace Tests.WeBlog.Pages
 
         static string FindRoot(string dir)
         {
-            var root = Path.Combine(dir, "004_WeBlog", "src");
-            return Directory.Exists(root) ? root : FindRoot(Path.GetDirectoryName(dir.TrimEnd('/')));
+            var root = Path.Combine(dir, "WeBlog");
+            return File.Exists(Path.Combine(root, "Global.asax")) ? root : FindRoot(Path.GetDirectoryName(dir.TrimEnd('/')));
         }
 
         public override HttpRequestBase Request { get { return _request; } }
