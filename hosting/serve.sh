@@ -5,7 +5,7 @@ set -eu
 top=$(cd "$(dirname "$0")/.." && pwd)
 case "${1:-}" in
   blog)     root=WeBlog; port=8081; proj=WeBlog/WeBlog.csproj ;;
-  messages) root=006_ZALTALORSitePointPrivateMessages/src; port=8082; proj=006_ZALTALORSitePointPrivateMessages/ZALTALOR.SitePointPrivateMessages.Web.csproj ;;
+  messages) root=ZALTALOR.SitePointPrivateMessages.Web; port=8082; proj=ZALTALOR.SitePointPrivateMessages.Web/ZALTALOR.SitePointPrivateMessages.Web.csproj ;;
   contacts) root=007_Website/src; port=8083; proj=007_Website/Website.csproj ;;
   *) echo "usage: $0 blog|messages|contacts" >&2; exit 2 ;;
 esac
