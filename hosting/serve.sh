@@ -6,7 +6,7 @@ top=$(cd "$(dirname "$0")/.." && pwd)
 case "${1:-}" in
   blog)     root=WeBlog; port=8081; proj=WeBlog/WeBlog.csproj ;;
   messages) root=ZALTALOR.SitePointPrivateMessages.Web; port=8082; proj=ZALTALOR.SitePointPrivateMessages.Web/ZALTALOR.SitePointPrivateMessages.Web.csproj ;;
-  contacts) root=007_Website/src; port=8083; proj=007_Website/Website.csproj ;;
+  contacts) root=Website; port=8083; proj=Website/Website.csproj ;;
   *) echo "usage: $0 blog|messages|contacts" >&2; exit 2 ;;
 esac
 root=$top/$root

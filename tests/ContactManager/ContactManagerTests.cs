@@ -27,7 +27,7 @@ namespace Tests.ContactManager
 
         static string Shipped([CallerFilePath] string here = "")
         {
-            return Path.Combine(Path.GetDirectoryName(here), "../../007_Website/src/App_Data/ContactManager.sql");
+            return Path.Combine(Path.GetDirectoryName(here), "../../Website/App_Data/ContactManager.sql");
         }
 
         // Runs one request through the controller as MVC does (customErrors on, as in Web.config) and answers what the views wrote.
