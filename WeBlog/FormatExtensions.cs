@@ -9,14 +9,14 @@ public static class FormatExtensions
     public static string FormatBytes(this long bytes)
     {
         string[] suffix = { "GB", "MB", "KB", "Bytes" };
-        long GB = (long)Math.Pow(1024, suffix.Length - 1);
+        long unitSize = (long)Math.Pow(1024, suffix.Length - 1);
 
         foreach (string unit in suffix)
         {
-            if (bytes >= GB) 
-                return string.Format("{0:##.##} {1}", decimal.Divide(bytes, GB), unit);
+            if (bytes >= unitSize) 
+                return string.Format("{0:##.##} {1}", decimal.Divide(bytes, unitSize), unit);
 
-            GB = GB / 1024;
+            unitSize = unitSize / 1024;
         }
 
         // Reached only for zero or negative input.

@@ -112,7 +112,7 @@ namespace WeBlog.Models
 
         public string[] GetRoles()
 	    {
-	        return RoleRepository.FindRoles().Cast<Role>().Where(role => IsInRole(role.Name)).Select(role => role.Name).ToArray();
+	        return RoleRepository.FindRoles().Where(role => IsInRole(role.Name)).Select(role => role.Name).ToArray();
 	    }
 
         /// <summary>
@@ -127,9 +127,9 @@ namespace WeBlog.Models
 
 			var bytes = ascii.GetBytes(data);
 
-			var cryptoTransformSha1 = MD5.Create();
+			var md5 = MD5.Create();
 
-			var hash = cryptoTransformSha1.ComputeHash(bytes);
+			var hash = md5.ComputeHash(bytes);
 
 			// Validate compares this string with stored older-format hashes, so changing either
 			// encoding step stops them matching.

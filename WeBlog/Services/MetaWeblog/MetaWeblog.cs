@@ -128,30 +128,30 @@ namespace WeBlog.Services.MetaWeblog
             if (ValidateUser(username, password))
             {
                 User user = FindByEmail(username);
-                var priginalPost = new WeBlog.Models.Post();
-                priginalPost.Title = post.title;
-                priginalPost.Content = post.description;
-                priginalPost.LastModified = DateTime.Now;
-                priginalPost.Published = publish;
-                priginalPost.Slug = post.wp_slug;
+                var newPost = new WeBlog.Models.Post();
+                newPost.Title = post.title;
+                newPost.Content = post.description;
+                newPost.LastModified = DateTime.Now;
+                newPost.Published = publish;
+                newPost.Slug = post.wp_slug;
 
                 if (string.IsNullOrWhiteSpace(post.wp_slug))
-                    priginalPost.Slug = Utils.RemoveIllegalCharacters(priginalPost.Title);
+                    newPost.Slug = Utils.RemoveIllegalCharacters(newPost.Title);
 
 
-                priginalPost.AreCommentsEnabled = _settings.AreCommentsEnabled;
-                if (priginalPost.Published)
-                    priginalPost.PublishDate = DateTime.Now;
+                newPost.AreCommentsEnabled = _settings.AreCommentsEnabled;
+                if (newPost.Published)
+                    newPost.PublishDate = DateTime.Now;
 
-                priginalPost.Author = user;
-                _postRepository.Add(priginalPost);
+                newPost.Author = user;
+                _postRepository.Add(newPost);
 
-                UpdateCategories(priginalPost, post.categories);
-                UpdateTags(priginalPost, post.mt_keywords);
+                UpdateCategories(newPost, post.categories);
+                UpdateTags(newPost, post.mt_keywords);
 
                 _postRepository.Save();
 
-                return priginalPost.PostId.ToString();
+                return newPost.PostId.ToString();
             }
 
             throw new XmlRpcFaultException(0, "User is not valid!");
@@ -197,7 +197,7 @@ namespace WeBlog.Services.MetaWeblog
             {
                 int id = int.Parse(postid);
                 var post = _postRepository.FindById(id);
-                var metaWeblogPost = new Post
+                return new Post
                 {
                     title = post.Title,
                     categories = post.Categories.Select(c => c.Name).ToArray(),
@@ -208,8 +208,6 @@ namespace WeBlog.Services.MetaWeblog
                     wp_slug = post.Slug,
                     permalink = post.GetPermalink().PathAndQuery
                 };
-
-                return metaWeblogPost;
             }
 
             throw new XmlRpcFaultException(0, "User is not valid!");
