@@ -10,7 +10,7 @@ public static partial class SecurityExtensions
 	
 	public static bool CanEditComment(this IPrincipal user)
 	{
-		return UserIsAdministratorOrContributor(user);
+		return UserIsAdministratorOrEditor(user);
 	}
 	
 	public static bool CanManageComment(this IPrincipal user)
@@ -47,7 +47,7 @@ public static partial class SecurityExtensions
 
 	public static bool CanEditCategory(this IPrincipal user)
 	{
-		return UserIsAdministratorOrContributor(user);
+		return UserIsAdministratorOrEditor(user);
 	}
 
 	public static bool CanDeleteCategory(this IPrincipal user)
@@ -59,7 +59,7 @@ public static partial class SecurityExtensions
 	// link permissions
 	public static bool CanEditLink(this IPrincipal user)
 	{
-		return UserIsAdministratorOrContributor(user);
+		return UserIsAdministratorOrEditor(user);
 	}
 
 	public static bool CanDeleteLink(this IPrincipal user)
@@ -71,7 +71,7 @@ public static partial class SecurityExtensions
 	// menu permissions
 	public static bool CanEditMenu(this IPrincipal user)
 	{
-		return UserIsAdministratorOrContributor(user);
+		return UserIsAdministratorOrEditor(user);
 	}
 
 	public static bool CanDeleteMenu(this IPrincipal user)
@@ -97,7 +97,7 @@ public static partial class SecurityExtensions
 			user.IsInRole(Role.Editor);
 	}
 
-	private static bool UserIsAdministratorOrContributor(IPrincipal user)
+	private static bool UserIsAdministratorOrEditor(IPrincipal user)
 	{
 		return
 			user.IsInRole(Role.Admin) ||

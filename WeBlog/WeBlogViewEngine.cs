@@ -66,10 +66,10 @@ namespace WeBlog
             string key = CreateCacheKey(cacheKeyPrefix, name, (isSpecificPath) ? string.Empty : controller, theme);
             if (useCache)
             {
-                string controllerName = base.ViewLocationCache.GetViewLocation(controllerContext.HttpContext, key);
-                if (controllerName != null)
+                string cachedPath = base.ViewLocationCache.GetViewLocation(controllerContext.HttpContext, key);
+                if (cachedPath != null)
                 {
-                    return controllerName;
+                    return cachedPath;
                 }
             }
             if (!isSpecificPath)
@@ -96,38 +96,38 @@ namespace WeBlog
 
         private string CreateCacheKey(string prefix, string name, string controllerName, string theme)
         {
-            return string.Format(CultureInfo.InvariantCulture, ":ViewCacheEntry:{0}:{1}:{2}:{3}:{4}", new object[] { base.GetType().AssemblyQualifiedName, prefix, name, controllerName, theme });
+            return string.Format(CultureInfo.InvariantCulture, ":ViewCacheEntry:{0}:{1}:{2}:{3}:{4}", base.GetType().AssemblyQualifiedName, prefix, name, controllerName, theme);
         }
 
         private string GetPathFromGeneralName(ControllerContext controllerContext, string[] locations, string name, string controller, string theme, string cacheKey, ref string[] searchedLocations)
         {
-            string str = string.Empty;
+            string result = string.Empty;
             searchedLocations = new string[locations.Length];
             for (int i = 0; i < locations.Length; i++)
             {
-                string path = string.Format(CultureInfo.InvariantCulture, locations[i], new object[] { name, controller, theme });
+                string path = string.Format(CultureInfo.InvariantCulture, locations[i], name, controller, theme);
                 if (FileExists(controllerContext, path))
                 {
                     searchedLocations = new string[0];
-                    str = path;
-                    base.ViewLocationCache.InsertViewLocation(controllerContext.HttpContext, cacheKey, str);
-                    return str;
+                    result = path;
+                    base.ViewLocationCache.InsertViewLocation(controllerContext.HttpContext, cacheKey, result);
+                    return result;
                 }
                 searchedLocations[i] = path;
             }
-            return str;
+            return result;
         }
 
         private string GetPathFromSpecificName(ControllerContext controllerContext, string name, string cacheKey, ref string[] searchedLocations)
         {
-            string str = name;
+            string result = name;
             if (!FileExists(controllerContext, name))
             {
-                str = string.Empty;
+                result = string.Empty;
                 searchedLocations = new[] { name };
             }
-            base.ViewLocationCache.InsertViewLocation(controllerContext.HttpContext, cacheKey, str);
-            return str;
+            base.ViewLocationCache.InsertViewLocation(controllerContext.HttpContext, cacheKey, result);
+            return result;
         }
 
         protected override bool FileExists(ControllerContext controllerContext, string virtualPath)
@@ -156,8 +156,8 @@ namespace WeBlog
             }
             string[] searchedLocations;
             string theme = GetTheme(controllerContext);
-            string requiredString = controllerContext.RouteData.GetRequiredString("controller");
-            string path = GetPath(controllerContext, base.PartialViewLocationFormats, partialViewName, theme, requiredString, "Partial", useCache, out searchedLocations);
+            string controllerName = controllerContext.RouteData.GetRequiredString("controller");
+            string path = GetPath(controllerContext, base.PartialViewLocationFormats, partialViewName, theme, controllerName, "Partial", useCache, out searchedLocations);
             if (string.IsNullOrEmpty(path))
             {
                 return new ViewEngineResult(searchedLocations);
@@ -177,20 +177,20 @@ namespace WeBlog
             }
             string[] searchedLocations;
             string theme = GetTheme(controllerContext);
-            string requiredString = controllerContext.RouteData.GetRequiredString("controller");
-            string viewPath = GetPath(controllerContext, base.ViewLocationFormats, viewName, theme, requiredString, "View", useCache, out searchedLocations);
-            string[] strArray2;
+            string controllerName = controllerContext.RouteData.GetRequiredString("controller");
+            string viewPath = GetPath(controllerContext, base.ViewLocationFormats, viewName, theme, controllerName, "View", useCache, out searchedLocations);
+            string[] masterSearchedLocations;
             if (string.IsNullOrEmpty(masterName))
             {
                 masterName = "Theme";
             }
-            if (requiredString == "Widget" && viewName == "View") masterName = "";
-            string masterPath = GetPath(controllerContext, MasterLocationFormats, masterName, theme, requiredString, "Master", useCache, out strArray2);
+            if (controllerName == "Widget" && viewName == "View") masterName = "";
+            string masterPath = GetPath(controllerContext, MasterLocationFormats, masterName, theme, controllerName, "Master", useCache, out masterSearchedLocations);
             if (!string.IsNullOrEmpty(viewPath) && (!string.IsNullOrEmpty(masterPath) || string.IsNullOrEmpty(masterName)))
             {
                 return new ViewEngineResult(CreateView(controllerContext, viewPath, masterPath), this);
             }
-            return new ViewEngineResult(searchedLocations.Union(strArray2));
+            return new ViewEngineResult(searchedLocations.Union(masterSearchedLocations));
         }
     }
 }

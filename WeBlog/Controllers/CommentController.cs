@@ -70,7 +70,7 @@ namespace WeBlog.Controllers
             try
             {
                 var comment = _commentRepository.FindById(commentId);
-                comment.CommentStatus = (CommentStatus)CommentStatuses.Approved;
+                comment.CommentStatus = CommentStatuses.Approved;
 
                 _commentRepository.Save();
 

@@ -318,22 +318,22 @@ namespace WeBlog.Controllers
 				}
 
 				// True means the caller may still vote.
-				bool hasRating;
+				bool canVote;
 
 				if (Principal.Identity.IsAuthenticated)
 				{
 					// Signed-in users get one rating per post, checked against stored ratings by
 					// user id.
-					hasRating = !post.PostRatings.Any(x => x.UserId == CurrentUser.UserId);
+					canVote = !post.PostRatings.Any(x => x.UserId == CurrentUser.UserId);
 				}
 				else
 				{
 					// Anonymous visitors are limited only by a cookie, so clearing it allows
 					// another vote.
-					hasRating = CanUserVote(post, rating);
+					canVote = CanUserVote(post, rating);
 				}
 
-				if (!hasRating)
+				if (!canVote)
 				{
 					// can't add rating more than once for the same post by the same user (or non-authenticated client)
 					throw new Exception("Sorry, you already voted.");

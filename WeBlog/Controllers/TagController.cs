@@ -113,12 +113,12 @@ namespace WeBlog.Controllers
         /// </summary>
         public JsonResult TagSuggestion(string tag)
         {
-            var arrayList = new ArrayList();
-            foreach (var post in _repository.FindAll())
-                if (post.Name.StartsWith(tag, StringComparison.InvariantCultureIgnoreCase))
-                    arrayList.Add(post.Name);
+            var names = new ArrayList();
+            foreach (var existingTag in _repository.FindAll())
+                if (existingTag.Name.StartsWith(tag, StringComparison.InvariantCultureIgnoreCase))
+                    names.Add(existingTag.Name);
 
-            return Json(arrayList, JsonRequestBehavior.AllowGet);
+            return Json(names, JsonRequestBehavior.AllowGet);
         }
     }
 }

@@ -33,17 +33,17 @@ namespace WeBlog.Controllers
         {
             var widget = _repository.FindById(id);
             // The stored widget's Name is used as the registered widget's slug.
-            var view = Application.WidgetManager.FindBySlug(widget.Name);
-            var w = new WidgetViewModel
+            var registeredWidget = Application.WidgetManager.FindBySlug(widget.Name);
+            var viewModel = new WidgetViewModel
             {
                 Id = widget.WidgetId,
                 Title = widget.ShowTitle ? widget.Title : null,
-                ViewName = "~/Widgets/" + view.Name + "/View.ascx",
-                ViewData = view.ViewModel,
-                IsEditable = view.IsEditable
+                ViewName = "~/Widgets/" + registeredWidget.Name + "/View.ascx",
+                ViewData = registeredWidget.ViewModel,
+                IsEditable = registeredWidget.IsEditable
             };
 
-            return PartialView(w);
+            return PartialView(viewModel);
         }
 
         [WeBlogAuthorize(Roles = "Admin")]

@@ -33,10 +33,10 @@ namespace WeBlog.Core
                 var requestStream = request.GetRequestStream();
                 requestStream.Write(requestBytes, 0, requestBytes.Length);
 
-                var response1 = (HttpWebResponse)request.GetResponse();
+                var webResponse = (HttpWebResponse)request.GetResponse();
                 var responseString = string.Empty;
 
-                using (StreamReader stream = new StreamReader(response1.GetResponseStream()))
+                using (StreamReader stream = new StreamReader(webResponse.GetResponseStream()))
                     responseString = stream.ReadToEnd();
 
                 var verified = responseString.Split('\n');

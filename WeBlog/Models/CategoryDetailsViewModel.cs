@@ -12,7 +12,6 @@ namespace WeBlog.Models {
             // An unknown name throws NotFoundException, which ApplicationController turns into the
             // NotFound view.
             if (this.Category == null) throw new NotFoundException();
-            _categoryRepository = categoryRepository;
             Settings.DefaultSortColumn = "PublishDate";
         }
 
