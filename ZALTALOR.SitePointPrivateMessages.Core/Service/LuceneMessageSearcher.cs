@@ -16,16 +16,16 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
     public class LuceneMessageSearcher : IMessageSearcher
     {
         private readonly Directory luceneStore;
-        private readonly Analyzer az;
+        private readonly Analyzer analyzer;
         private IList<PrivateMessage> messageStore;
         private IndexSearcher searcher;
 
-        public LuceneMessageSearcher(Directory luceneStore, Analyzer az)
+        public LuceneMessageSearcher(Directory luceneStore, Analyzer analyzer)
         {
             if (luceneStore == null) throw new ArgumentNullException("luceneStore");
-            if (az == null) throw new ArgumentNullException("az");
+            if (analyzer == null) throw new ArgumentNullException("analyzer");
             this.luceneStore = luceneStore;
-            this.az = az;
+            this.analyzer = analyzer;
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
         /// </summary>
         public void IndexMessages(IEnumerable<PrivateMessage> messages)
         {
-            var writer = new IndexWriter(luceneStore, new IndexWriterConfig(LuceneVersion.LUCENE_48, az) { OpenMode = OpenMode.CREATE });
+            var writer = new IndexWriter(luceneStore, new IndexWriterConfig(LuceneVersion.LUCENE_48, analyzer) { OpenMode = OpenMode.CREATE });
             this.messageStore = new List<PrivateMessage>();
             try
             {
@@ -95,7 +95,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
             }
 
 
-            var parser = new MultiFieldQueryParser(LuceneVersion.LUCENE_48, fields.ToArray(), az);
+            var parser = new MultiFieldQueryParser(LuceneVersion.LUCENE_48, fields.ToArray(), analyzer);
             
             // The searcher is opened once and reused until IndexMessages runs again.
             if (searcher == null)

@@ -25,9 +25,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Service
             // Clearing XmlResolver stops DTDs and external entities from being fetched while the
             // file is read. A null reader is passed on to Deserialize.
             if (reader != null) reader.XmlResolver = null;
-            var returnValue = serializer.Deserialize(reader) as SitePointMessageExport;
-
-            return returnValue;
+            return serializer.Deserialize(reader) as SitePointMessageExport;
         }
 
         public XDocument SerializeMessages(SitePointMessageExport toSerialize)

@@ -80,14 +80,14 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Model.DataImport
 
             newMessage.FromUser = user;
 
-            newMessage.ToUsers = createFromUsers(userList, outputLog);
+            newMessage.ToUsers = createToUsers(userList, outputLog);
 
             outputLog.LogMessage("PrivateMessage with fingerprint {0} created.", newMessage.FingerPrint);
 
             return newMessage;
         }
 
-        private IList<ForumUser> createFromUsers(IList<ForumUser> userList, Infrastructure.Logging.ILogger outputLogger)
+        private IList<ForumUser> createToUsers(IList<ForumUser> userList, Infrastructure.Logging.ILogger outputLogger)
         {
             // Splits on commas only. For "a, b", trimming gives "a" and "b". An empty touser
             // yields one user named "", and a null touser throws.

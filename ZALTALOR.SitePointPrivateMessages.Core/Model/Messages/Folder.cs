@@ -32,11 +32,10 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Model.Messages
         {
             // Union already removes duplicates, using ForumUser equality, so the Distinct that
             // follows adds nothing.
-            var toTresult = Messages.SelectMany(x => x.ToUsers);
+            var toResult = Messages.SelectMany(x => x.ToUsers);
             var fromResult = Messages.Select(x => x.FromUser);
 
-            var result = toTresult.Union(fromResult).Distinct();
-            return result;
+            return toResult.Union(fromResult).Distinct();
         }
 
         public ExportedFolder ConvertToExport(ILogger outputLog)

@@ -59,9 +59,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Model.Messages
                                                        f =>
                                                        f.ConvertToExport(outputLog)));
 
-            SitePointMessageExport exports = new SitePointMessageExport() { Folders = folders.ToArray() };
-
-            return exports;
+            return new SitePointMessageExport() { Folders = folders.ToArray() };
         }
 
         /// <summary>

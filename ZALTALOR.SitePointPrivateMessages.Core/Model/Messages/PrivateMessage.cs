@@ -104,8 +104,7 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Model.Messages
         {
             outputLog.LogMessage("Converting message ID {0}", this.FingerPrint);
 
-            var message =
-                      new ExportedMessage()
+            return new ExportedMessage()
                                        {
                                            DateStamp = this.DateStamp.ToString(ExportedMessage.DateStampFormat),
                                            Title = this.Title,
@@ -114,7 +113,6 @@ namespace ZALTALOR.SitePointPrivateMessages.Core.Model.Messages
                                            ToUser = getToUserNames(),
                                            MessageBody = this.Body
                                        };
-            return message;
         }
 
         public string ToUserNames
