@@ -64,7 +64,7 @@ namespace Tests.PrivateMessages
         public void SearchMessages_DateBoundsAreInclusive()
         {
             var searcher = new LuceneMessageSearcher(new RAMDirectory(), new SimpleAnalyzer(LuceneVersion.LUCENE_48));
-            var db = new XmlFileImportExportService().GetMessagesFromXml(MessagesJobTests.SamplePath).ImportMessages(searcher, new StringLogger());
+            var db = new XmlFileImportExportService().GetMessagesFromXml(MessagesTests.SamplePath).ImportMessages(searcher, new StringLogger());
 
             var between = db.SearchMessages(null, null, null, new DateTime(2009, 3, 2, 9, 15, 0), new DateTime(2009, 3, 2, 10, 30, 0));
             Assert.Equal(new[] { "Welcome to the forums", "Re: Welcome to the forums" }, between.Select(m => m.Title));

@@ -8,7 +8,7 @@ using ZALTALOR.SitePointPrivateMessages.Web.Models;
 
 namespace Tests.PrivateMessages
 {
-    public class MessagesJobTests
+    public class MessagesTests
     {
         internal static readonly string SamplePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "SampleExport.xml");
 
@@ -26,7 +26,7 @@ namespace Tests.PrivateMessages
         }
 
         [Fact]
-        public void M1_ImportFillsTheSessionAndListsEveryMessage()
+        public void ImportFillsTheSessionAndListsEveryMessage()
         {
             var controller = ImportSample();
 
@@ -38,7 +38,7 @@ namespace Tests.PrivateMessages
         }
 
         [Fact]
-        public void M2_SearchNarrowsByTermUsersFoldersAndNeedsAnImport()
+        public void SearchNarrowsByTermUsersFoldersAndNeedsAnImport()
         {
             var controller = ImportSample();
             Func<MessageSearchFormOptions, MessageSearchViewData> search = o => (MessageSearchViewData)((ViewResult)controller.Index(o)).Model;
@@ -55,7 +55,7 @@ namespace Tests.PrivateMessages
         }
 
         [Fact]
-        public void M3_MessageShowsByFingerprintOrNoSuchMessage()
+        public void MessageShowsByFingerprintOrNoSuchMessage()
         {
             var controller = ImportSample();
             var first = controller.CurrentMessageDb.Messages.First();
@@ -67,7 +67,7 @@ namespace Tests.PrivateMessages
         }
 
         [Fact]
-        public void M4_ExportsDownloadFilesThatImportAgain()
+        public void ExportsDownloadFilesThatImportAgain()
         {
             var controller = ImportSample();
             var all = controller.CurrentMessageDb.Messages.ToList();
