@@ -38,7 +38,7 @@ namespace Website.Models
             {
                 if (_ContactSet == null)
                 {
-                    _ContactSet = CreateQuery<Contact>("[ContactSet]", new ObjectParameter[0]);
+                    _ContactSet = CreateQuery<Contact>("[ContactSet]");
                 }
                 return _ContactSet;
             }
